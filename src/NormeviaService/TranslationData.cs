@@ -1,0 +1,30 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+
+namespace Normevia.NormeviaService {
+	[DataContract(Namespace = "")]
+	public partial class TranslationData
+	{
+		[DataMember]
+		public string LanguageKey
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string EnglishString
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string CountrySpecificTranslation
+		{
+			get;
+			set;
+		}
+	}
+}
