@@ -12,3 +12,5 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyCulture("")]
 [assembly: ComVisible(false)]
 [assembly: AssemblyVersion("1.0.0.0")]
+[assembly: InternalsVisibleTo("ExcelHost")]
+[assembly: InternalsVisibleTo("Normevia.Tests")]

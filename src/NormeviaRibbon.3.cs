@@ -187,7 +187,7 @@ namespace Normevia
                                 // new minor version to be recorded below.
                                 if (inputTable.Rows.Count > 0)
                                 {
-                                    DataCollection.SqlBulkSave(inputTable, sheetAndTable.SQLtableName);
+                                    DBController.InsertEntireDataTable(sheetAndTable.InsertCommand, newMinorVersionId, sheetAndTable.SQLtableName, inputTable);
                                     i += 1;
                                 }
 
@@ -413,6 +413,162 @@ namespace Normevia
             }
             else
                 MessageBox.Show("Make sure You have a working Internet connection and that the server is running.", "Connection Lost", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
+        /// Gets the rows of a minor version into every sheet of the model: a table is sized to the
+        /// rows got, a named range is filled from its top row.
+        /// </summary>
+        public void GetData(int minorId, bool suppressVBAMacros)
+        {
+            Progress Pf = new Progress();
+            Pf.Show();
+
+            var app = Globals.ThisAddIn.Application;
+            Microsoft.Office.Interop.Excel.Workbook activeWorkbook = app.ActiveWorkbook;
+
+            if (connectionType == "Webservice")
+            {
+                IEnumerable<NormeviaService.ModelTableAndSheetInfo> sheetsAndTables;
+                if (webserviceProtocol == "http://")
+                {
+                    var binding = new BasicHttpBinding();
+                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                    var client = factory.CreateChannel(endpointAddress);
+                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                }
+                else if (webserviceProtocol == "https://")
+                {
+                    var binding = new BasicHttpsBinding();
+                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                    var client = factory.CreateChannel(endpointAddress);
+                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                }
+                else if (webserviceProtocol == "net.tcp://")
+                {
+                    var binding = new NetTcpBinding();
+                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                    factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
+                    var client = factory.CreateChannel(endpointAddress);
+                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                }
+                else
+                {
+                    var binding = new BasicHttpBinding();
+                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                    var client = factory.CreateChannel(endpointAddress);
+                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                }
+                foreach (var sheetAndTable in sheetsAndTables)
+                {
+                    RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
+                    Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
+                    DataTable dataTable = DBController.GetDataFromStatementWebservice(sheetAndTable.SelectCommand, minorId, useADlogin).SelectResult;
+                    WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
+                    RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
+                }
+            }
+            else
+            {
+                foreach (var sheetAndTable in DataCollection.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark))
+                {
+                    RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
+                    Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
+                    if (sheetAndTable.BeforeSelectCommand != "")
+                        DataCollection.BeforeSelectStatement(sheetAndTable.BeforeSelectCommand, minorId);
+
+                    DataTable dataTable;
+                    if (sheetAndTable.RequiresUserIdentity)
+                        dataTable = DataCollection.ReportingDataTableFromSelectStatement(sheetAndTable.SelectCommand, true, ThisAddIn.currentWorkbook.LoggedOnUsername, minorId);
+                    else
+                        dataTable = DataCollection.DataTableFromSelectStatement(sheetAndTable.SelectCommand, minorId);
+                    WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
+                    RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
+                }
+            }
+
+            HelpClass.COMObjectCleanup(activeWorkbook);
+            if (Pf.Visible == true)
+                Pf.Close();
+        }
+
+        /// <summary>
+        /// A failing or missing macro is ignored, as on save.
+        /// </summary>
+        private static void RunMacro(ExcelApp app, string macro, bool suppressVBAMacros)
+        {
+            if (macro != "" && !suppressVBAMacros)
+            {
+                try
+                {
+                    app.Run(macro);
+                }
+                catch
+                {
+                    //nothing
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the rows got into the sheet's table or named range of the sheet's name. Calculated
+        /// columns keep what the sheet has, so the other columns are written in runs of adjacent
+        /// columns, placed by their position in the select command.
+        /// </summary>
+        private void WriteDataToSheet(Microsoft.Office.Interop.Excel.Workbook workbook, string sheetName, bool isTable, bool isProtected, int tableId, string selectCommand, DataTable dataTable)
+        {
+            try
+            {
+                Microsoft.Office.Interop.Excel.Worksheet sheet = workbook.Worksheets[sheetName];
+                if (isProtected)
+                    sheet.Unprotect();
+
+                Microsoft.Office.Interop.Excel.Range range;
+                if (isTable)
+                {
+                    // A table keeps at least one data row, as ClearWorkbook leaves it.
+                    Microsoft.Office.Interop.Excel.ListObject table = sheet.ListObjects[sheetName];
+                    table.Resize(table.Range.Resize[Math.Max(dataTable.Rows.Count, 1) + 1, table.Range.Columns.Count]);
+                    range = sheet.Range[sheetName];
+                    HelpClass.COMObjectCleanup(table);
+                }
+                else
+                    range = workbook.Names.Item(sheetName).RefersToRange;
+
+                List<int> columns = new List<int>();
+                foreach (DataColumn column in dataTable.Columns)
+                {
+                    if (!DBController.IsColumnCalculated(tableId, column.ColumnName, useADlogin))
+                        columns.Add(HelpClass.ColumnIndex(column.ColumnName, selectCommand));
+                }
+                columns.Sort();
+
+                object[,] data = HelpClass.DataTableToArray(dataTable);
+                if (dataTable.Rows.Count > 0)
+                {
+                    foreach (Tuple<int, int> run in HelpClass.Partition(columns))
+                    {
+                        object[,] block = new object[dataTable.Rows.Count, run.Item2 - run.Item1 + 1];
+                        for (int r = 0; r < dataTable.Rows.Count; r++)
+                            for (int c = run.Item1; c <= run.Item2; c++)
+                                block[r, c - run.Item1] = data[r, c - 1];
+                        range.Cells[1, run.Item1].Resize[dataTable.Rows.Count, run.Item2 - run.Item1 + 1].Value2 = block;
+                    }
+                }
+
+                if (isProtected)
+                    sheet.Protect();
+                HelpClass.COMObjectCleanup(range);
+                HelpClass.COMObjectCleanup(sheet);
+            }
+            catch
+            {
+                MessageBox.Show("Sheet '" + sheetName + "' or its corresponding Table/Named Range not found in this Workbook!", "Excel Object not found", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>

@@ -41,6 +41,24 @@ namespace Normevia
             rddModel.Label = defaultTranslation.Model;
         }
 
+        /// <summary>
+        /// Asks for a line of text; gives what was typed, possibly "", or null when cancelled.
+        /// </summary>
+        public static string ShowDialog(string text, string caption)
+        {
+            using (var prompt = new Form { Width = 420, Height = 160, Text = caption, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen, MaximizeBox = false, MinimizeBox = false })
+            {
+                var label = new Label { Left = 12, Top = 12, Width = 380, Text = text };
+                var textBox = new TextBox { Left = 12, Top = 40, Width = 380, Name = "tbComment" };
+                var ok = new Button { Text = "OK", Left = 210, Top = 76, Width = 90, DialogResult = DialogResult.OK };
+                var cancel = new Button { Text = usedLanguageTranslation.LoginText4, Left = 302, Top = 76, Width = 90, DialogResult = DialogResult.Cancel };
+                prompt.Controls.AddRange(new Control[] { label, textBox, ok, cancel });
+                prompt.AcceptButton = ok;
+                prompt.CancelButton = cancel;
+                return prompt.ShowDialog() == DialogResult.OK ? textBox.Text : null;
+            }
+        }
+
         #endregion
 
         #region Button Events
@@ -241,7 +259,7 @@ namespace Normevia
                                  .WbWatermark))
                     {
                         var latestTemplate =
-                            DatabaseOperations.DataCollection.GetLatestExcelTemplate(ThisAddIn.currentWorkbook
+                            DatabaseOperations.DBController.GetLatestExcelTemplate(ThisAddIn.currentWorkbook
                                 .WbWatermark);
                         var frm = new TemplateInformation(latestTemplate.Version, latestTemplate.ReleaseDate, latestTemplate.WhatsNew, false);
                         frm.ShowDialog();

@@ -44,7 +44,7 @@ namespace Normevia
             // server lookup is attempted.
             if (ThisAddIn.currentWorkbook.WbWatermark != "")
             {
-                Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate newTemplate = DataCollection.GetLatestExcelTemplate(ThisAddIn.currentWorkbook.WbWatermark);
+                Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate newTemplate = DBController.GetLatestExcelTemplate(ThisAddIn.currentWorkbook.WbWatermark);
                 // The server reports an empty version for models without template tracking; a
                 // matching version opens the dialog with true, meaning the template is current.
                 if (newTemplate.Version != "" && newTemplate.Version == ThisAddIn.currentWorkbook.WbTemplateVersion)

@@ -34,6 +34,16 @@ namespace Normevia
         internal RibbonDropDown cbSegments;
         internal RibbonGroup grpAbout;
         internal RibbonDropDown rddModel;
+        internal RibbonButton btnLogin;
+        internal RibbonButton btnGetData;
+        internal RibbonButton btnProperties;
+        internal RibbonButton btnRefresh;
+        internal RibbonButton btnSave;
+        internal RibbonButton btnConfig;
+        internal RibbonButton btnConnCheck;
+        internal RibbonButton btnClearWb;
+        internal RibbonButton btnAboutTemplate;
+        internal RibbonButton btnAboutRibbon;
 
         public void LoginRoutine()
         {
@@ -125,10 +135,11 @@ namespace Normevia
         {
             try
             {
-                // The probe sends one 32-byte echo with a one-second timeout. Any exception, such
-                // as ICMP being unavailable, counts as no connection rather than propagating.
+                // The probe sends one 32-byte echo with a one-second timeout to PingAddress, or
+                // 8.8.8.8 when it is not set. Any exception, such as ICMP being unavailable, counts
+                // as no connection rather than propagating.
                 var ping = new Ping();
-                var address = "8.8.8.8";
+                var address = ConfigurationManager.AppSettings["PingAddress"] ?? "8.8.8.8";
                 var buffer = new byte[32];
                 var timeout = 1000;
                 var pingOptions = new PingOptions();

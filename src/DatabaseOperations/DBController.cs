@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System;
 using System.Data.SqlClient;
-using DevExpress.LookAndFeel;
 using System.Data.OleDb;
 using System.Linq;
+using System.Data;
 using System.ServiceModel;
-using System.Windows.Forms;
 using Normevia.NormeviaService;
 using System.Security.Principal;
 
@@ -30,14 +29,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -46,7 +45,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        return factory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -54,7 +53,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -735,6 +734,97 @@ namespace Normevia.DatabaseOperations
             else
             {
                 DataCollection.InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
+            }
+        }
+
+        public static DataCollectionInterface.LatestExcelTemplate GetLatestExcelTemplate(string wbWatermark)
+        {
+            if (NormeviaRibbon.connectionType == "Webservice")
+            {
+                if (NormeviaRibbon.webserviceProtocol == "http://")
+                {
+                    BasicHttpBinding binding = new BasicHttpBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
+                }
+                else if (NormeviaRibbon.webserviceProtocol == "https://")
+                {
+                    BasicHttpsBinding binding = new BasicHttpsBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
+                }
+                else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
+                {
+                    {
+                        NetTcpBinding binding = new NetTcpBinding();
+                        EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                        ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                        factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
+                        return factory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
+                    }
+                }
+                else
+                {
+                    BasicHttpBinding binding = new BasicHttpBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
+                }
+            }
+            else
+            {
+                return DataCollection.GetLatestExcelTemplate(wbWatermark);
+            }
+        }
+
+        /// <summary>
+        /// Saves the rows of a sheet into its SQL table; the table's columns are the DataTable's.
+        /// </summary>
+        public static void InsertEntireDataTable(string insertCommand, int minorId, string sqlTableName, DataTable dataTable)
+        {
+            string schemaName = sqlTableName.IndexOf(".") == -1 ? "" : sqlTableName.Substring(0, sqlTableName.IndexOf("."));
+            string tableName = sqlTableName.Substring(sqlTableName.IndexOf(".") + 1);
+            string[] paramNames = HelpClass.MiddleColumnNames(insertCommand).ToArray();
+
+            if (NormeviaRibbon.connectionType == "Webservice")
+            {
+                if (NormeviaRibbon.webserviceProtocol == "http://")
+                {
+                    BasicHttpBinding binding = new BasicHttpBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
+                }
+                else if (NormeviaRibbon.webserviceProtocol == "https://")
+                {
+                    BasicHttpsBinding binding = new BasicHttpsBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
+                }
+                else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
+                {
+                    {
+                        NetTcpBinding binding = new NetTcpBinding();
+                        EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                        ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                        factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
+                        factory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
+                    }
+                }
+                else
+                {
+                    BasicHttpBinding binding = new BasicHttpBinding();
+                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
+                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
+                }
+            }
+            else
+            {
+                DataCollection.SqlBulkSave(dataTable, sqlTableName);
             }
         }
     }

@@ -26,5 +26,103 @@ namespace Normevia.NormeviaService {
 			get;
 			set;
 		}
+
+		[DataMember]
+		public int ModelId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string ModelName
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int SegmentId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentName
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int SegmentMajorVersionId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int SegmentMajorVersionNr
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentMajorVersionDescription
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int SegmentMinorVersionId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int SegmentMinorVersionNr
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentMinorVersionComment
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentMinorVersionSavedBy
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public System.DateTime SegmentMinorVersionSavedAt
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentMinorVersionSummary
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SegmentMinorVersionBasedOnVersion
+		{
+			get;
+			set;
+		}
 	}
 }

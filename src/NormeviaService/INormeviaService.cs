@@ -97,5 +97,13 @@ namespace Normevia.NormeviaService {
         string GetActiveModelDesc(string wbWatermark, bool useAD);
         [OperationContract(Action = "http://tempuri.org/INormeviaService/GetActiveModelDesc", ReplyAction = "http://tempuri.org/INormeviaService/GetActiveModelDescResponse")]
         System.Threading.Tasks.Task<string> GetActiveModelDescAsync(string wbWatermark, bool useAD);
+        [OperationContract(Action = "http://tempuri.org/INormeviaService/GetLatestTemplateVersion", ReplyAction = "http://tempuri.org/INormeviaService/GetLatestTemplateVersionResponse")]
+        string GetLatestTemplateVersion(string wbWatermark, bool useAD);
+        [OperationContract(Action = "http://tempuri.org/INormeviaService/GetLatestTemplateVersion", ReplyAction = "http://tempuri.org/INormeviaService/GetLatestTemplateVersionResponse")]
+        System.Threading.Tasks.Task<string> GetLatestTemplateVersionAsync(string wbWatermark, bool useAD);
+        [OperationContract(Action = "http://tempuri.org/INormeviaService/GetLatestExcelTemplate", ReplyAction = "http://tempuri.org/INormeviaService/GetLatestExcelTemplateResponse")]
+        Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate GetLatestExcelTemplate(string wbWatermark, bool useAD);
+        [OperationContract(Action = "http://tempuri.org/INormeviaService/GetLatestExcelTemplate", ReplyAction = "http://tempuri.org/INormeviaService/GetLatestExcelTemplateResponse")]
+        System.Threading.Tasks.Task<Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate> GetLatestExcelTemplateAsync(string wbWatermark, bool useAD);
     }
 }

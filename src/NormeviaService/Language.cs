@@ -19,5 +19,12 @@ namespace Normevia.NormeviaService {
             get;
             set;
         }
+
+        [DataMember]
+        public string Name
+        {
+            get;
+            set;
+        }
     }
 }

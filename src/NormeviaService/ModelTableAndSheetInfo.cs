@@ -54,5 +54,82 @@ namespace Normevia.NormeviaService {
 			get;
 			set;
 		}
+
+		[DataMember]
+		public string SheetName
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SelectCommand
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string InsertCommand
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string SQLtableName
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int TableId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int IsProtected
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public int IsTable
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string BeforeGet
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string AfterGet
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string BeforeSave
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string AfterSave
+		{
+			get;
+			set;
+		}
 	}
 }

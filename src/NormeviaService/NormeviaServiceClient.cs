@@ -189,5 +189,21 @@ namespace Normevia.NormeviaService {
         public System.Threading.Tasks.Task<string> GetActiveModelDescAsync(string wbWatermark, bool useAD) {
             return base.Channel.GetActiveModelDescAsync(wbWatermark, useAD);
         }
+
+        public string GetLatestTemplateVersion(string wbWatermark, bool useAD) {
+            return base.Channel.GetLatestTemplateVersion(wbWatermark, useAD);
+        }
+
+        public System.Threading.Tasks.Task<string> GetLatestTemplateVersionAsync(string wbWatermark, bool useAD) {
+            return base.Channel.GetLatestTemplateVersionAsync(wbWatermark, useAD);
+        }
+
+        public Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate GetLatestExcelTemplate(string wbWatermark, bool useAD) {
+            return base.Channel.GetLatestExcelTemplate(wbWatermark, useAD);
+        }
+
+        public System.Threading.Tasks.Task<Normevia.DatabaseOperations.DataCollectionInterface.LatestExcelTemplate> GetLatestExcelTemplateAsync(string wbWatermark, bool useAD) {
+            return base.Channel.GetLatestExcelTemplateAsync(wbWatermark, useAD);
+        }
     }
 }

@@ -26,5 +26,19 @@ namespace Normevia.NormeviaService {
 			get;
 			set;
 		}
+
+		[DataMember]
+		public int TranslationId
+		{
+			get;
+			set;
+		}
+
+		[DataMember]
+		public string Translation
+		{
+			get;
+			set;
+		}
 	}
 }
