@@ -14,3 +14,4 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: InternalsVisibleTo("ExcelHost")]
 [assembly: InternalsVisibleTo("Normevia.Tests")]
+[assembly: InternalsVisibleTo("NormeviaService")]
