@@ -787,6 +787,8 @@ namespace Normevia.DatabaseOperations
             string schemaName = sqlTableName.IndexOf(".") == -1 ? "" : sqlTableName.Substring(0, sqlTableName.IndexOf("."));
             string tableName = sqlTableName.Substring(sqlTableName.IndexOf(".") + 1);
             string[] paramNames = HelpClass.MiddleColumnNames(insertCommand).ToArray();
+            // A DataTable travels through the service only with a name.
+            dataTable.TableName = tableName;
 
             if (NormeviaRibbon.connectionType == "Webservice")
             {

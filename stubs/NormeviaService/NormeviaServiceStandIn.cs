@@ -64,7 +64,10 @@ namespace NormeviaServiceStandIn
         {
             var command = new SqliteCommand(sql, connection);
             for (int i = 0; i < nameValuePairs.Length; i += 2)
-                command.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1] ?? DBNull.Value);
+            {
+                object value = nameValuePairs[i + 1] is bool flag ? (flag ? 1 : 0) : nameValuePairs[i + 1];
+                command.Parameters.AddWithValue((string)nameValuePairs[i], value ?? DBNull.Value);
+            }
             return command;
         }
 

@@ -14,8 +14,8 @@ CREATE TABLE LanguageTranslation (LanguageId INTEGER, TranslationId INTEGER, [Tr
 CREATE TABLE DataTables (TableId INTEGER PRIMARY KEY, SheetName TEXT, SelectCommand TEXT, InsertCommand TEXT, TableName TEXT, IsProtected INTEGER, IsTable INTEGER, BeforeGet TEXT, AfterGet TEXT, BeforeSave TEXT, AfterSave TEXT, BeforeClear TEXT, AfterClear TEXT, RequiresUserIdentity INTEGER, AfterInsertCommand TEXT, BeforeSelectCommand TEXT);
 CREATE TABLE ModelDataTables (ModelId INTEGER, TableId INTEGER);
 CREATE TABLE DataColumns (TableId INTEGER, ColumnName TEXT, IsCalculated INTEGER);
-CREATE TABLE Sales (SalesId INTEGER, Product TEXT, Region TEXT, Quantity REAL, Price REAL, Amount TEXT, MinorId INTEGER);
-CREATE TABLE Assumptions (AssumptionsId INTEGER, Driver TEXT, Year1 REAL, Year2 REAL, MinorId INTEGER);
+CREATE TABLE Sales (SalesId INTEGER, Product TEXT, Region TEXT, Quantity DOUBLE, Price DOUBLE, Amount TEXT, MinorId INTEGER);
+CREATE TABLE Assumptions (AssumptionsId INTEGER, Driver TEXT, Year1 DOUBLE, Year2 DOUBLE, MinorId INTEGER);
 
 INSERT INTO ModelGroups VALUES (1, 'Planning');
 INSERT INTO Models VALUES

@@ -92,7 +92,7 @@ namespace Normevia.Tests
                     if (next < answers.Length && answers[next](form))
                     {
                         handled.Add(form);
-                        seen.Add(form.Text + ": " + Texts(form));
+                        seen.Add(Texts(form));
                         next++;
                     }
                 }
@@ -116,7 +116,7 @@ namespace Normevia.Tests
         {
             var field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
             string message = field != null ? (string)field.GetValue(form) + " " : "";
-            return message + string.Join(" ", All(form).Select(c => c.Text));
+            return form.Text + " " + message + string.Join(" ", All(form).Select(c => c.Text));
         }
 
         public static IEnumerable<Control> All(Control parent)
