@@ -53,15 +53,20 @@ namespace Normevia.Tests
             return Ribbon;
         }
 
+        /// <summary>Changes the database; before the service has made it, on a freshly seeded one.</summary>
         public static void Sql(string sql, params object[] nameValuePairs)
         {
+            if (!File.Exists(Database))
+                Sql(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Database), "seed.sql")));
             using (var connection = new SqliteConnection("Data Source=" + Database + ";Version=3"))
-            using (var command = new SqliteCommand(sql, connection))
             {
-                for (int i = 0; i < nameValuePairs.Length; i += 2)
-                    command.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1]);
                 connection.Open();
-                command.ExecuteNonQuery();
+                using (var command = new SqliteCommand(sql, connection))
+                {
+                    for (int i = 0; i < nameValuePairs.Length; i += 2)
+                        command.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1]);
+                    command.ExecuteNonQuery();
+                }
             }
         }
 

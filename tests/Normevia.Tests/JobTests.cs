@@ -79,16 +79,15 @@ namespace Normevia.Tests
         [Fact]
         public void LoginWithAD_LogsOnTheWindowsUser_OrSaysThatTheUserHasNoAccess()
         {
-            Start("ADTrustedDomain");
-            DBController.SetDatabaseConnectionString();
             string windowsName = WindowsIdentity.GetCurrent().Name;
             string user = windowsName.Substring(windowsName.IndexOf(@"\") + 1);
-
+            Start("ADTrustedDomain");
             Sql("UPDATE Users SET UserADLogin = 'somebody else'");
             var seen = Answering(() => Ribbon.btnLogin.PerformClick(), Click<ADlogin>("btnOK"));
             Assert.Contains("There is no Normevia access for the user '" + Environment.UserName + "' (" + windowsName + ").", seen[0]);
             Assert.False(ThisAddIn.currentWorkbook.IsLoggedOn);
 
+            Start("ADTrustedDomain");
             Sql("UPDATE Users SET UserADLogin = @user", "@user", user);
             Ribbon.btnLogin.PerformClick();
             Assert.True(ThisAddIn.currentWorkbook.IsLoggedOn);
@@ -220,9 +219,10 @@ namespace Normevia.Tests
         public void Refresh_ReloadsTheDropDownsKeepingTheSelection()
         {
             Start();
+            Sql("INSERT INTO VersionMinor (ModelId, MajorId, MinorVersionNumber, PublishDate, PublishedByUserId, SegmentId, Comment) VALUES (1, 1, 3, '2026-12-01 10:00:00', 1, 1, 'By a colleague')");
             Login();
             Pick(Ribbon.cbMajorVersions, "1 - Budget");
-            Sql("INSERT INTO VersionMinor (ModelId, MajorId, MinorVersionNumber, PublishDate, PublishedByUserId, SegmentId, Comment) VALUES (1, 1, 3, '2026-12-01 10:00:00', 1, 1, 'By a colleague')");
+            Pick(Ribbon.cbMinorVersions, "2 -");
 
             Ribbon.btnRefresh.PerformClick();
 
