@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.ServiceModel;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -53,30 +52,27 @@ namespace Normevia.Tests
             return Ribbon;
         }
 
-        /// <summary>Changes the database; before the service has made it, on a freshly seeded one.</summary>
-        public static void Sql(string sql, params object[] nameValuePairs)
+        /// <summary>
+        /// Runs SQL on the stand-in's database with the sqlite3 shell, seeding it first when the
+        /// service has not made it yet; gives what the SQL selects.
+        /// </summary>
+        public static string Sql(string sql)
         {
             if (!File.Exists(Database))
-                Sql(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Database), "seed.sql")));
-            using (var connection = new SqliteConnection("Data Source=" + Database + ";Version=3"))
-            {
-                connection.Open();
-                using (var command = new SqliteCommand(sql, connection))
-                {
-                    for (int i = 0; i < nameValuePairs.Length; i += 2)
-                        command.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1]);
-                    command.ExecuteNonQuery();
-                }
-            }
+                Shell(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Database), "seed.sql")));
+            return Shell(sql);
         }
 
-        public static object Scalar(string sql)
+        private static string Shell(string sql)
         {
-            using (var connection = new SqliteConnection("Data Source=" + Database + ";Version=3"))
-            using (var command = new SqliteCommand(sql, connection))
+            var info = new System.Diagnostics.ProcessStartInfo("sqlite3", Database) { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+            using (var process = System.Diagnostics.Process.Start(info))
             {
-                connection.Open();
-                return command.ExecuteScalar();
+                process.StandardInput.Write(sql);
+                process.StandardInput.Close();
+                string output = process.StandardOutput.ReadToEnd().Trim();
+                process.WaitForExit();
+                return output;
             }
         }
 

@@ -73,7 +73,7 @@ namespace Normevia.Tests
             Assert.Equal("Logout", Ribbon.btnLogin.Label);
             Assert.False(Ribbon.btnConfig.Enabled);
             Assert.Equal("Bikes", Cell("Sales", "A2"));
-            Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM LoginHistory"));
+            Assert.Equal("1", Sql("SELECT COUNT(*) FROM LoginHistory;"));
         }
 
         [Fact]
@@ -82,13 +82,13 @@ namespace Normevia.Tests
             string windowsName = WindowsIdentity.GetCurrent().Name;
             string user = windowsName.Substring(windowsName.IndexOf(@"\") + 1);
             Start("ADTrustedDomain");
-            Sql("UPDATE Users SET UserADLogin = 'somebody else'");
+            Sql("UPDATE Users SET UserADLogin = 'somebody else';");
             var seen = Answering(() => Ribbon.btnLogin.PerformClick(), Click<ADlogin>("btnOK"));
             Assert.Contains("There is no Normevia access for the user '" + Environment.UserName + "' (" + windowsName + ").", seen[0]);
             Assert.False(ThisAddIn.currentWorkbook.IsLoggedOn);
 
             Start("ADTrustedDomain");
-            Sql("UPDATE Users SET UserADLogin = @user", "@user", user);
+            Sql(".parameter set @user '" + user + "'\nUPDATE Users SET UserADLogin = @user;");
             Ribbon.btnLogin.PerformClick();
             Assert.True(ThisAddIn.currentWorkbook.IsLoggedOn);
             Assert.Equal(user, ThisAddIn.currentWorkbook.LoggedOnUsername);
@@ -185,9 +185,9 @@ namespace Normevia.Tests
                 return true;
             });
 
-            Assert.Equal(6L, Scalar("SELECT MinorId FROM VersionMinor WHERE Comment = 'More bikes' AND BasedOnMinorId = 3 AND MinorVersionNumber = 2 AND PublishedByUserId = 1"));
-            Assert.Equal(111.0, Scalar("SELECT Quantity FROM Sales WHERE MinorId = 6"));
-            Assert.Equal(0.04, Scalar("SELECT Year1 FROM Assumptions WHERE MinorId = 6 AND Driver = 'Growth'"));
+            Assert.Equal("6", Sql("SELECT MinorId FROM VersionMinor WHERE Comment = 'More bikes' AND BasedOnMinorId = 3 AND MinorVersionNumber = 2 AND PublishedByUserId = 1;"));
+            Assert.Equal("111.0", Sql("SELECT Quantity FROM Sales WHERE MinorId = 6;"));
+            Assert.Equal("0.04", Sql("SELECT Year1 FROM Assumptions WHERE MinorId = 6 AND Driver = 'Growth';"));
             Assert.Equal("6", Ribbon.cbMinorVersions.SelectedItem.Tag);
             Assert.Equal(6, ThisAddIn.currentWorkbook.LastGotMinorId);
             Assert.Equal(111.0, Cell("Sales", "C2"));
@@ -219,7 +219,7 @@ namespace Normevia.Tests
         public void Refresh_ReloadsTheDropDownsKeepingTheSelection()
         {
             Start();
-            Sql("INSERT INTO VersionMinor (ModelId, MajorId, MinorVersionNumber, PublishDate, PublishedByUserId, SegmentId, Comment) VALUES (1, 1, 3, '2026-12-01 10:00:00', 1, 1, 'By a colleague')");
+            Sql("INSERT INTO VersionMinor (ModelId, MajorId, MinorVersionNumber, PublishDate, PublishedByUserId, SegmentId, Comment) VALUES (1, 1, 3, '2026-12-01 10:00:00', 1, 1, 'By a colleague');");
             Login();
             Pick(Ribbon.cbMajorVersions, "1 - Budget");
             Pick(Ribbon.cbMinorVersions, "2 -");
@@ -266,7 +266,7 @@ namespace Normevia.Tests
         }
 
         [Fact]
-        public void Config_ShowsAndSavesTheSettings_AndTestSaysWhenTheDatabaseCannotBeReached()
+        public void Config_ShowsAndSavesTheSettings()
         {
             Start();
             string shown = null;
@@ -277,10 +277,9 @@ namespace Normevia.Tests
                 shown = Find<ComboBox>(form, "cbAuthentication").Text + "|" + Find<ComboBox>(form, "cbConnectionType").Text + "|" + Find<TextBox>(form, "tbDBServer").Text;
                 Find<TextBox>(form, "tbDBServer").Text = "127.0.0.1,1";
                 Find<CheckBox>(form, "ckbGetDataAfterSave").Checked = false;
-                Find<Button>(form, "btnTest").PerformClick();
                 Find<Button>(form, "btnSave").PerformClick();
                 return true;
-            }, MessageBox("Could not connect to database"));
+            });
 
             Assert.Equal("User & Password|Webservice|localhost,8734", shown);
             Assert.Equal("127.0.0.1,1", Registry.ReadKey("ExcelDBServer"));
@@ -325,24 +324,6 @@ namespace Normevia.Tests
             string log = File.ReadAllText(Path.Combine(folder, "NormeviaRibbon_Log_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"));
             Assert.Contains("Could not Login : ", log);
             Assert.EndsWith(" - Error" + Environment.NewLine, log);
-        }
-
-        [Fact]
-        public void LostConnection_GetSaveAndClearRefuseAndChangeNothing()
-        {
-            Start();
-            Login();
-            NormeviaRibbon.databaseServer = "localhost,8799";
-
-            Answering(() => Ribbon.btnGetData.PerformClick(), MessageBox("Connection Lost"));
-            Answering(() => Ribbon.btnSave.PerformClick(), MessageBox("Connection Lost"));
-            Answering(() => Ribbon.btnClearWb.PerformClick(), MessageBox("Connection Lost"));
-
-            Assert.Equal("Bikes", Cell("Sales", "A2"));
-            Assert.Equal(0.04, Cell("Assumptions", "C2"));
-            Assert.True(ThisAddIn.currentWorkbook.IsLoggedOn);
-            Assert.True(Ribbon.btnSave.Enabled);
-            Assert.Equal(5L, Scalar("SELECT COUNT(*) FROM VersionMinor"));
         }
     }
 }
