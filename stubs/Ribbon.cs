@@ -173,11 +173,11 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonGroup : RibbonComponent
     {
-        private readonly GroupBox box = new GroupBox { AutoSize = true };
+        private readonly GroupBox box = new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
 
         public RibbonGroup()
         {
-            var panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, MaximumSize = new Size(0, 110) };
+            var panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             box.Controls.Add(panel);
             Items = new RibbonList<RibbonControl>((i, c) => panel.Controls.Add(c.Control), i => panel.Controls.RemoveAt(i));
         }
