@@ -177,7 +177,7 @@ namespace Microsoft.Office.Tools.Ribbon
 
         public RibbonGroup()
         {
-            var panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false };
+            var panel = new FlowLayoutPanel { AutoSize = true, Location = new Point(3, 16), FlowDirection = FlowDirection.TopDown, WrapContents = false };
             box.Controls.Add(panel);
             Items = new RibbonList<RibbonControl>((i, c) => panel.Controls.Add(c.Control), i => panel.Controls.RemoveAt(i));
         }
