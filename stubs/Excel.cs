@@ -62,10 +62,9 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class Workbooks : IEnumerable<Workbook>
+    public class Workbooks
     {
         private readonly Application application;
-        private readonly List<Workbook> workbooks = new List<Workbook>();
 
         internal Workbooks(Application application)
         {
@@ -104,7 +103,6 @@ namespace Microsoft.Office.Interop.Excel
                         throw new COMException("Unknown workbook statement: " + line);
                 }
             }
-            workbooks.Add(workbook);
             workbook.Activate();
             return workbook;
         }
@@ -118,12 +116,6 @@ namespace Microsoft.Office.Interop.Excel
                 return number;
             return text;
         }
-
-        public int Count => workbooks.Count;
-
-        public IEnumerator<Workbook> GetEnumerator() => workbooks.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Workbook
@@ -180,8 +172,6 @@ namespace Microsoft.Office.Interop.Excel
                 return sheet;
             }
         }
-
-        public int Count => sheets.Count;
 
         public Worksheet Add(string name)
         {
@@ -349,7 +339,7 @@ namespace Microsoft.Office.Interop.Excel
         public Range this[int first, int second] => get(first, second);
     }
 
-    public class Range : IEnumerable<Range>
+    public class Range
     {
         private enum Kind { Cells, Rows, Columns, Constants }
 
@@ -509,14 +499,6 @@ namespace Microsoft.Office.Interop.Excel
             Worksheet.Parent.Application.Selection = this;
             return true;
         }
-
-        public IEnumerator<Range> GetEnumerator()
-        {
-            for (int i = 1; i <= Count; i++)
-                yield return this[i];
-        }
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ListObjects : IEnumerable<ListObject>
@@ -629,13 +611,11 @@ namespace Microsoft.Office.Interop.Excel
         public SortFields SortFields { get; } = new SortFields();
     }
 
+    /// <summary>No sort is ever set here, so there is nothing to clear.</summary>
     public class SortFields
     {
-        public int Count { get; private set; }
-
         public void Clear()
         {
-            Count = 0;
         }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Principal;
 using System.Windows.Forms;
-using Normevia.DatabaseOperations;
 using Xunit;
 using static Normevia.Tests.Harness;
 
