@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Xunit;
@@ -268,19 +270,21 @@ namespace Normevia.Tests
         public void Config_ShowsAndSavesTheSettings()
         {
             Start();
-            string shown = null;
+            string shown = null, tested = null;
             Answering(() => Ribbon.btnConfig.PerformClick(), form =>
             {
-                if (!(form is Config))
+                if (!(form is Config) || shown != null)
                     return false;
                 shown = Find<ComboBox>(form, "cbAuthentication").Text + "|" + Find<ComboBox>(form, "cbConnectionType").Text + "|" + Find<TextBox>(form, "tbDBServer").Text;
                 Find<TextBox>(form, "tbDBServer").Text = "127.0.0.1,1";
+                tested = Answering(() => Find<Button>(form, "btnTest").PerformClick(), MessageBox("Error"))[0];
                 Find<CheckBox>(form, "ckbGetDataAfterSave").Checked = false;
                 Find<Button>(form, "btnSave").PerformClick();
                 return true;
             });
 
             Assert.Equal("User & Password|Webservice|localhost,8734", shown);
+            Assert.Contains("Could not connect to database", tested);
             Assert.Equal("127.0.0.1,1", Registry.ReadKey("ExcelDBServer"));
             Assert.Equal("127.0.0.1,1", NormeviaRibbon.databaseServer);
             Assert.Equal("0", Registry.ReadKey("GetDataAfterSave"));
@@ -323,6 +327,35 @@ namespace Normevia.Tests
             string log = File.ReadAllText(Path.Combine(folder, "NormeviaRibbon_Log_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"));
             Assert.Contains("Could not Login : ", log);
             Assert.EndsWith(" - Error" + Environment.NewLine, log);
+        }
+
+        [Fact]
+        public void LostConnection_GetSaveAndClearOnlySayConnectionLost()
+        {
+            Start();
+            Login();
+            Workbook.Worksheets["Sales"].Range["C2"].Value2 = 111;
+            int rows = TableRows("Sales");
+            // A database server that answers no connect: a listener whose one place in the queue is taken.
+            using (var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            using (var queued = new TcpClient())
+            {
+                listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                listener.Listen(0);
+                var endPoint = (IPEndPoint)listener.LocalEndPoint;
+                queued.Connect(endPoint);
+                NormeviaRibbon.databaseServer = "127.0.0.1," + endPoint.Port;
+
+                foreach (var button in new[] { Ribbon.btnGetData, Ribbon.btnSave, Ribbon.btnClearWb })
+                    Answering(() => button.PerformClick(), MessageBox("Connection Lost"));
+            }
+
+            Assert.Equal(rows, TableRows("Sales"));
+            Assert.Equal(111.0, Cell("Sales", "C2"));
+            Assert.NotNull(Cell("Assumptions", "B2"));
+            Assert.Equal("5", Sql("SELECT COUNT(*) FROM VersionMinor;"));
+            Assert.True(Ribbon.btnSave.Enabled);
+            Assert.True(ThisAddIn.currentWorkbook.IsLoggedOn);
         }
     }
 }
