@@ -429,41 +429,7 @@ namespace Normevia
 
             if (connectionType == "Webservice")
             {
-                IEnumerable<NormeviaService.ModelTableAndSheetInfo> sheetsAndTables;
-                if (webserviceProtocol == "http://")
-                {
-                    var binding = new BasicHttpBinding();
-                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                    var client = factory.CreateChannel(endpointAddress);
-                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                }
-                else if (webserviceProtocol == "https://")
-                {
-                    var binding = new BasicHttpsBinding();
-                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                    var client = factory.CreateChannel(endpointAddress);
-                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                }
-                else if (webserviceProtocol == "net.tcp://")
-                {
-                    var binding = new NetTcpBinding();
-                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                    factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
-                    var client = factory.CreateChannel(endpointAddress);
-                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                }
-                else
-                {
-                    var binding = new BasicHttpBinding();
-                    var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                    var client = factory.CreateChannel(endpointAddress);
-                    sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                }
-                foreach (var sheetAndTable in sheetsAndTables)
+                foreach (var sheetAndTable in DBController.CreateServiceClient().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin))
                 {
                     RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
                     Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;

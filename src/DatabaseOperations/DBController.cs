@@ -741,37 +741,7 @@ namespace Normevia.DatabaseOperations
         {
             if (NormeviaRibbon.connectionType == "Webservice")
             {
-                if (NormeviaRibbon.webserviceProtocol == "http://")
-                {
-                    BasicHttpBinding binding = new BasicHttpBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
-                }
-                else if (NormeviaRibbon.webserviceProtocol == "https://")
-                {
-                    BasicHttpsBinding binding = new BasicHttpsBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
-                }
-                else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
-                {
-                    {
-                        NetTcpBinding binding = new NetTcpBinding();
-                        EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                        factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
-                    }
-                }
-                else
-                {
-                    BasicHttpBinding binding = new BasicHttpBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
-                }
+                return CreateServiceClient().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
             }
             else
             {
@@ -792,42 +762,30 @@ namespace Normevia.DatabaseOperations
 
             if (NormeviaRibbon.connectionType == "Webservice")
             {
-                if (NormeviaRibbon.webserviceProtocol == "http://")
-                {
-                    BasicHttpBinding binding = new BasicHttpBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
-                }
-                else if (NormeviaRibbon.webserviceProtocol == "https://")
-                {
-                    BasicHttpsBinding binding = new BasicHttpsBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
-                }
-                else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
-                {
-                    {
-                        NetTcpBinding binding = new NetTcpBinding();
-                        EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                        factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        factory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
-                    }
-                }
-                else
-                {
-                    BasicHttpBinding binding = new BasicHttpBinding();
-                    EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                    ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
-                }
+                CreateServiceClient().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
             }
             else
             {
                 DataCollection.SqlBulkSave(dataTable, sqlTableName);
             }
+        }
+
+        /// <summary>
+        /// A channel to the service at the configured endpoint: https uses BasicHttpsBinding, net.tcp
+        /// NetTcpBinding with delegation, anything else BasicHttpBinding, as every call here does.
+        /// </summary>
+        internal static INormeviaService CreateServiceClient()
+        {
+            EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+            if (NormeviaRibbon.webserviceProtocol == "https://")
+                return new ChannelFactory<INormeviaService>(new BasicHttpsBinding(), endpointAddress).CreateChannel();
+            if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
+            {
+                ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(new NetTcpBinding(), endpointAddress);
+                factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
+                return factory.CreateChannel();
+            }
+            return new ChannelFactory<INormeviaService>(new BasicHttpBinding(), endpointAddress).CreateChannel();
         }
     }
 }
