@@ -205,6 +205,7 @@ namespace Normevia
                 string value = cbAuthentication.Text.GetValueFromEnumMember<Models.AuthenticationType>().ToString();
                 Registry.WriteKey("AuthenticationType", value);
                 NormeviaRibbon.authenticationType = value;
+                NormeviaRibbon.useADlogin = value != "UserAndPass";
 
                 Registry.WriteKey("ExcelPort", tbPort.Text);
                 NormeviaRibbon.webservicePort = tbPort.Text;

@@ -2,7 +2,8 @@
 // and the application factory that hands out the ribbon factory), which exists only inside Office.
 // Each control is a WinForms control underneath (Control), so a host can show the tab. As in
 // Office, a drop-down raises SelectionChanged only when the user picks an item, never when code
-// sets SelectedItem, and a disabled button cannot be clicked.
+// sets SelectedItem, a disabled button cannot be clicked, and an add-in handler that throws on a
+// user's click or pick does not end the host.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -125,6 +126,22 @@ namespace Microsoft.Office.Tools.Ribbon
             get { return Control.Enabled; }
             set { Control.Enabled = value; }
         }
+
+        /// <summary>
+        /// A user's action reaching the add-in's handler: as Office does, the host goes on when the
+        /// handler throws, and the error is only written to standard error.
+        /// </summary>
+        protected static void ReachHandler(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Add-in handler error: " + e);
+            }
+        }
     }
 
     public class RibbonBase : Component
@@ -197,7 +214,7 @@ namespace Microsoft.Office.Tools.Ribbon
         public RibbonButton()
             : base(new Button { AutoSize = true, TextImageRelation = TextImageRelation.ImageAboveText })
         {
-            Control.Click += (s, e) => PerformClick();
+            Control.Click += (s, e) => ReachHandler(PerformClick);
         }
 
         public event RibbonControlEventHandler Click;
@@ -248,7 +265,7 @@ namespace Microsoft.Office.Tools.Ribbon
             Control.Controls.Add(caption);
             Control.Controls.Add(combo);
             Items = new RibbonList<RibbonDropDownItem>((i, item) => combo.Items.Insert(i, item), i => combo.Items.RemoveAt(i));
-            combo.SelectionChangeCommitted += (s, e) => SelectionChanged?.Invoke(this, new RibbonControlEventArgs(this));
+            combo.SelectionChangeCommitted += (s, e) => ReachHandler(() => SelectionChanged?.Invoke(this, new RibbonControlEventArgs(this)));
         }
 
         public event RibbonControlEventHandler SelectionChanged;

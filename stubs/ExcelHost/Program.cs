@@ -16,9 +16,9 @@ namespace ExcelHost
         /// <summary>Excel's start with the add-in loaded, up to the window.</summary>
         public static HostWindow Start(string workbookPath)
         {
-            // Mono's HttpWebRequest now and then never sends a request that follows another on a kept
-            // connection; with no idle time every call to the service opens a connection of its own.
-            System.Net.ServicePointManager.MaxServicePointIdleTime = 0;
+            // As in Excel, the UI thread has no WinForms synchronization context: under Mono a WCF call
+            // made under one now and then never completes, its continuation posted to the blocked thread.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             var application = new Excel.Application();
             Globals.Factory = new Microsoft.Office.Tools.Excel.ApplicationFactory();
             Globals.ThisAddIn = new ThisAddIn(application);

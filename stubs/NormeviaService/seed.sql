@@ -23,7 +23,7 @@ INSERT INTO Models VALUES
 (2, 1, 'Forecast', 'Forecast 2026', 'NRM-FCST-2026', 0, NULL, NULL, NULL);
 INSERT INTO VersionMajor VALUES (1, 1, 1, 'Budget'), (2, 1, 2, 'Forecast');
 INSERT INTO Segments VALUES (1, 'North', 1), (2, 'South', 1), (3, 'West', 1);
-INSERT INTO Users VALUES (1, 'Demo User', 'demo', 'demo', '1000:AQIDBAUGBwgJCgsMDQ4PEBESExQVFhcY:UTOEE4SC1NXZShSozWOUIkoEABk8/rVp');
+INSERT INTO Users VALUES (1, 'Demo User', 'demo', 'demo.ad', '1000:AQIDBAUGBwgJCgsMDQ4PEBESExQVFhcY:UTOEE4SC1NXZShSozWOUIkoEABk8/rVp');
 -- The demo user may use North and South, not West.
 INSERT INTO UserAccess VALUES (1, 1), (1, 2);
 INSERT INTO VersionMinor VALUES

@@ -19,21 +19,26 @@ namespace Normevia.Tests
     static class Harness
     {
         public const int Port = 8734;
+        public const int TcpPort = 8736;
         private static ServiceHost service;
         private static readonly string Database = Path.Combine(Path.GetDirectoryName(typeof(Harness).Assembly.Location), "Normevia.db");
 
         public static NormeviaRibbon Ribbon => Globals.Ribbons.NormeviaRibbon;
         public static Excel.Workbook Workbook => Globals.ThisAddIn.Application.ActiveWorkbook;
 
-        /// <summary>The settings a user enters in Config for the service stand-in.</summary>
+        /// <summary>
+        /// The settings a user enters in Config for the service stand-in: AD (Trusted Domain) goes
+        /// through net.tcp, as Config stores it.
+        /// </summary>
         public static void WebserviceSettings(string authentication = "UserAndPass", string databaseServer = "localhost,8734")
         {
+            bool tcp = authentication == "ADTrustedDomain";
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\Normevia", false);
             foreach (var setting in new Dictionary<string, string>
             {
                 ["ExcelConnectionType"] = "Webservice", ["ExcelDBServer"] = databaseServer, ["ExcelDatabase"] = "Normevia",
-                ["ExcelDBUser"] = "", ["ExcelDBPWD"] = "", ["WebserviceProtocol"] = "http://", ["ExcelServer"] = "localhost",
-                ["ExcelPort"] = Port.ToString(), ["AuthenticationType"] = authentication, ["GetDataAfterLogin"] = "1",
+                ["ExcelDBUser"] = "", ["ExcelDBPWD"] = "", ["WebserviceProtocol"] = tcp ? "net.tcp://" : "http://", ["ExcelServer"] = "localhost",
+                ["ExcelPort"] = (tcp ? TcpPort : Port).ToString(), ["AuthenticationType"] = authentication, ["GetDataAfterLogin"] = "1",
                 ["GetDataAfterSave"] = "1", ["UseLogFile"] = "0", ["LogFileLocation"] = ""
             })
                 Registry.WriteKey(setting.Key, setting.Value);
@@ -44,7 +49,7 @@ namespace Normevia.Tests
         {
             NormeviaRibbon.usedLanguageTranslation = new Normevia.Models.Translation();
             if (service == null)
-                service = NormeviaServiceStandIn.Program.Start(Port);
+                service = NormeviaServiceStandIn.Program.Start(Port, TcpPort);
             File.Delete(Database);
             WebserviceSettings(authentication, databaseServer);
             ThisAddIn.WbDict.Clear();
@@ -153,7 +158,7 @@ namespace Normevia.Tests
             return true;
         };
 
-        /// <summary>Fills the Login dialog and presses its Login button.</summary>
+        /// <summary>Fills the Login dialog and presses its Login button; closes it when that was refused.</summary>
         public static Func<Form, bool> LoginWith(string user, string password) => form =>
         {
             if (!(form is Login))
@@ -161,6 +166,8 @@ namespace Normevia.Tests
             Find<TextBox>(form, "tbUsername").Text = user;
             Find<TextBox>(form, "tbPassword").Text = password;
             Find<Button>(form, "btnOK").PerformClick();
+            if (!ThisAddIn.currentWorkbook.IsLoggedOn)
+                form.Close();
             return true;
         };
 

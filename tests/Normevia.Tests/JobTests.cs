@@ -267,9 +267,9 @@ namespace Normevia.Tests
         }
 
         [Fact]
-        public void Config_ShowsAndSavesTheSettings()
+        public void Config_ShowsAndSavesTheSettings_WhichTakeEffectWithoutARestart()
         {
-            Start();
+            Start("ADCrossDomain");
             string shown = null, tested = null;
             Answering(() => Ribbon.btnConfig.PerformClick(), form =>
             {
@@ -278,18 +278,21 @@ namespace Normevia.Tests
                 shown = Find<ComboBox>(form, "cbAuthentication").Text + "|" + Find<ComboBox>(form, "cbConnectionType").Text + "|" + Find<TextBox>(form, "tbDBServer").Text;
                 Find<TextBox>(form, "tbDBServer").Text = "127.0.0.1,1";
                 tested = Answering(() => Find<Button>(form, "btnTest").PerformClick(), MessageBox("Error"))[0];
+                Find<TextBox>(form, "tbDBServer").Text = "127.0.0.1,8734";
+                Find<ComboBox>(form, "cbAuthentication").Text = "User & Password";
                 Find<CheckBox>(form, "ckbGetDataAfterSave").Checked = false;
                 Find<Button>(form, "btnSave").PerformClick();
                 return true;
             });
 
-            Assert.Equal("User & Password|Webservice|localhost,8734", shown);
+            Assert.Equal("AD (Cross-domain/VPN)|Webservice|localhost,8734", shown);
             Assert.Contains("Could not connect to database", tested);
-            Assert.Equal("127.0.0.1,1", Registry.ReadKey("ExcelDBServer"));
-            Assert.Equal("127.0.0.1,1", NormeviaRibbon.databaseServer);
+            Assert.Equal("127.0.0.1,8734", Registry.ReadKey("ExcelDBServer"));
             Assert.Equal("0", Registry.ReadKey("GetDataAfterSave"));
             Assert.False(NormeviaRibbon.getDataAfterSave);
             Assert.Equal("UserAndPass", Registry.ReadKey("AuthenticationType"));
+            Login();
+            Assert.Equal("demo", ThisAddIn.currentWorkbook.LoggedOnUsername);
         }
 
         [Fact]
