@@ -16,9 +16,9 @@ namespace NormeviaServiceStandIn
             var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
             var host = new ServiceHost(new NormeviaServiceStandIn(), new Uri("http://localhost:" + port + "/NormeviaService"));
             host.AddServiceEndpoint(typeof(INormeviaService), binding, "");
-            // The add-in closes no channel, so each call leaves a net.tcp session open: no limit on
-            // their number, and an idle one ends after a minute.
-            var tcpBinding = new NetTcpBinding { MaxReceivedMessageSize = int.MaxValue, ReceiveTimeout = TimeSpan.FromMinutes(1) };
+            // The add-in closes no channel, so each call leaves a net.tcp session open until the channel
+            // is collected: no limit on their number.
+            var tcpBinding = new NetTcpBinding { MaxReceivedMessageSize = int.MaxValue };
             host.AddServiceEndpoint(typeof(INormeviaService), tcpBinding, "net.tcp://localhost:" + tcpPort + "/NormeviaService");
             host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = int.MaxValue });
             host.Open();
