@@ -288,6 +288,7 @@ namespace Normevia.Tests
             Assert.Equal("AD (Cross-domain/VPN)|Webservice|localhost,8734", shown);
             Assert.Contains("Could not connect to database", tested);
             Assert.Equal("127.0.0.1,8734", Registry.ReadKey("ExcelDBServer"));
+            Assert.Equal("127.0.0.1,8734", NormeviaRibbon.databaseServer);
             Assert.Equal("0", Registry.ReadKey("GetDataAfterSave"));
             Assert.False(NormeviaRibbon.getDataAfterSave);
             Assert.Equal("UserAndPass", Registry.ReadKey("AuthenticationType"));
