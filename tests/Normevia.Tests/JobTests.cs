@@ -94,6 +94,10 @@ namespace Normevia.Tests
             Assert.True(ThisAddIn.currentWorkbook.IsLoggedOn);
             Assert.Equal(user, ThisAddIn.currentWorkbook.LoggedOnUsername);
             Assert.Equal(2, Ribbon.cbSegments.Items.Count);
+
+            Ribbon.btnGetData.PerformClick();
+            Ribbon.btnGetData.PerformClick();
+            Assert.Equal("Bikes", Cell("Sales", "A2"));
         }
 
         [Fact]
