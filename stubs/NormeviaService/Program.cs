@@ -38,8 +38,8 @@ namespace NormeviaServiceStandIn
         /// Mono's net.tcp listener (TcpChannelListener) drops a connection it has accepted, unread, when a
         /// session it keeps is being closed meanwhile: it compares the new connection's address with each
         /// session's, and reading a closed socket's address throws. It also waits past a connection that
-        /// comes in as it starts to wait. This host lets it keep no sessions (it needs them for nothing
-        /// else) and wakes a wait that starts with a connection already queued.
+        /// comes in as it starts to wait. This host lets it keep no sessions (each closes itself when its
+        /// client's socket closes) and wakes a wait that starts with a connection already queued.
         /// </summary>
         private class Host : ServiceHost
         {
