@@ -1,9 +1,9 @@
 // Stand-in for the VSTO runtime's Office ribbon (Microsoft.Office.Tools.Ribbon, Microsoft.Office.Core
 // and the application factory that hands out the ribbon factory), which exists only inside Office.
 // Each control is a WinForms control underneath (Control), so a host can show the tab. As in
-// Office, a drop-down raises SelectionChanged only when the user picks an item, never when code
-// sets SelectedItem, a disabled button cannot be clicked, and an add-in handler that throws on a
-// user's click or pick does not end the host.
+// Office, a drop-down raises SelectionChanged once for each item the user picks, by mouse or by
+// keyboard, never when code sets SelectedItem, a disabled button cannot be clicked, and an add-in
+// handler that throws on a user's click or pick does not end the host.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -258,14 +258,39 @@ namespace Microsoft.Office.Tools.Ribbon
     {
         private readonly Label caption = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
         private readonly ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 200 };
+        private bool byCode;
+        private bool picked;
 
         public RibbonDropDown()
             : base(new FlowLayoutPanel { AutoSize = true, WrapContents = false })
         {
             Control.Controls.Add(caption);
             Control.Controls.Add(combo);
-            Items = new RibbonList<RibbonDropDownItem>((i, item) => combo.Items.Insert(i, item), i => combo.Items.RemoveAt(i));
-            combo.SelectionChangeCommitted += (s, e) => ReachHandler(() => SelectionChanged?.Invoke(this, new RibbonControlEventArgs(this)));
+            Items = new RibbonList<RibbonDropDownItem>((i, item) => ByCode(() => combo.Items.Insert(i, item)), i => ByCode(() => combo.Items.RemoveAt(i)));
+            // A pick in the open list (mouse, or arrows then Enter) reaches the add-in once, when the
+            // list closes; an arrow key on the closed drop-down at once. Code's changes reach it never.
+            combo.SelectedIndexChanged += (s, e) => { if (byCode) return; if (combo.DroppedDown) picked = true; else RaiseSelectionChanged(); };
+            combo.SelectionChangeCommitted += (s, e) => picked = true;
+            combo.DropDownClosed += (s, e) => { if (picked) RaiseSelectionChanged(); picked = false; };
+        }
+
+        private void ByCode(Action change)
+        {
+            bool outer = byCode;
+            byCode = true;
+            try
+            {
+                change();
+            }
+            finally
+            {
+                byCode = outer;
+            }
+        }
+
+        private void RaiseSelectionChanged()
+        {
+            ReachHandler(() => SelectionChanged?.Invoke(this, new RibbonControlEventArgs(this)));
         }
 
         public event RibbonControlEventHandler SelectionChanged;
@@ -284,13 +309,13 @@ namespace Microsoft.Office.Tools.Ribbon
         public int SelectedItemIndex
         {
             get { return combo.SelectedIndex < 0 && Items.Count > 0 ? 0 : combo.SelectedIndex; }
-            set { combo.SelectedIndex = value; }
+            set { ByCode(() => combo.SelectedIndex = value); }
         }
 
         public RibbonDropDownItem SelectedItem
         {
             get { return SelectedItemIndex < 0 ? null : Items[SelectedItemIndex]; }
-            set { combo.SelectedIndex = Items.IndexOf(value); }
+            set { ByCode(() => combo.SelectedIndex = Items.IndexOf(value)); }
         }
 
         /// <summary>A user's pick of an item.</summary>
