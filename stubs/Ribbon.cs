@@ -276,7 +276,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
         private void ByCode(Action change)
         {
-            bool outer = byCode;
             byCode = true;
             try
             {
@@ -284,7 +283,7 @@ namespace Microsoft.Office.Tools.Ribbon
             }
             finally
             {
-                byCode = outer;
+                byCode = false;
             }
         }
 
