@@ -17,9 +17,8 @@ namespace Normevia
 
             try
             {
-                Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Normevia");
-                rk.SetValue(KeyName, PasswordHash.Encrypt(KeyValue, "<ENCRYPTION_PASSPHRASE>"));
-                rk.Close();
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Normevia"))
+                    rk.SetValue(KeyName, PasswordHash.Encrypt(KeyValue, "<ENCRYPTION_PASSPHRASE>"));
             }
             catch
             {
@@ -35,7 +34,8 @@ namespace Normevia
         {
             try
             {
-                return PasswordHash.Decrypt((string)Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia").GetValue(KeyName).ToString(), "<ENCRYPTION_PASSPHRASE>");
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia"))
+                    return PasswordHash.Decrypt((string)rk.GetValue(KeyName).ToString(), "<ENCRYPTION_PASSPHRASE>");
 
 
             }
@@ -50,7 +50,8 @@ namespace Normevia
         {
             try
             {
-                return (string)Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia").GetValue(KeyName).ToString();
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia"))
+                    return (string)rk.GetValue(KeyName).ToString();
             }
             catch
             {
@@ -68,7 +69,8 @@ namespace Normevia
             string key = "";
             try
             {
-                key = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Normevia").GetValue(KeyName).ToString();
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Normevia"))
+                    key = (string)rk.GetValue(KeyName).ToString();
             }
             catch
             {
@@ -79,7 +81,8 @@ namespace Normevia
             {
                 try
                 {
-                    key = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Normevia").GetValue(KeyName).ToString();
+                    using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Normevia"))
+                        key = (string)rk.GetValue(KeyName).ToString();
                 }
                 catch
                 {
