@@ -110,13 +110,11 @@ namespace Normevia.DatabaseOperations
             // password are ignored. Any other value uses SQL login credentials.
             if (authenticationType == "ADTrustedDomain")
             {
-                strConnectionString = String.Format("Data Source={0};Initial Catalog={1};Integrated Security=SSPI;",
-                strDBServer, strDB);
+                strConnectionString = new SqlConnectionStringBuilder { DataSource = strDBServer, InitialCatalog = strDB, IntegratedSecurity = true }.ConnectionString;
             }
             else
             {
-                strConnectionString = String.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};",
-                strDBServer, strDB, strUser, strPwd);
+                strConnectionString = new SqlConnectionStringBuilder { DataSource = strDBServer, InitialCatalog = strDB, UserID = strUser, Password = strPwd }.ConnectionString;
             }
         }
 
@@ -127,13 +125,11 @@ namespace Normevia.DatabaseOperations
             string strConnectionString = "";
             if (authenticationType == "ADTrustedDomain")
             {
-                strConnectionString = String.Format("Data Source={0};Initial Catalog={1};Integrated Security=SSPI;",
-                strDBServer, strDB);
+                strConnectionString = new SqlConnectionStringBuilder { DataSource = strDBServer, InitialCatalog = strDB, IntegratedSecurity = true }.ConnectionString;
             }
             else
             {
-                strConnectionString = String.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};",
-                strDBServer, strDB, strUser, strPwd);
+                strConnectionString = new SqlConnectionStringBuilder { DataSource = strDBServer, InitialCatalog = strDB, UserID = strUser, Password = strPwd }.ConnectionString;
             }
             // On success the opened connection becomes the shared sqlConnection, and the previous
             // one is replaced without being closed. Other methods do not use it; they open their
@@ -1170,8 +1166,8 @@ order by dt.[SheetName] asc;";
                         }
                         bulkcopy.DestinationTableName = sqlTableName;
                         // WriteToServer runs without a transaction on this connection. If it fails
-                        // partway, rows already sent may stay in the table. The error is only
-                        // logged, and the caller is not told.
+                        // partway, rows already sent may stay in the table. The error is logged
+                        // and passed on to the caller.
                         bulkcopy.WriteToServer(dt);
                     }
                 }
@@ -1179,6 +1175,7 @@ order by dt.[SheetName] asc;";
             catch (System.Exception e)
             {
                 EventLogs.WriteEvent("Could not save Excel data to the SQL database (SqlBulkSave) : " + e.Message, "Error");
+                throw;
             }
         }
 
@@ -1188,8 +1185,8 @@ order by dt.[SheetName] asc;";
         public static void InsertMinorVersion(int modelId, int majorId, string publishedByUserName, int segmentId, int basedOnMinorId, string comment, bool useAD)
         {
             // The next number is MAX + 1 over the same model, major version and segment. The BEGIN
-            // TRY/CATCH rolls back and swallows any error, so a failed insert reaches the C# side
-            // without an exception and nothing is logged.
+            // TRY/CATCH rolls back and raises the error again, so a failed insert is logged and
+            // passed on to the caller.
             string strSqlCommand = @"
 SET NOCOUNT ON;
 declare @PublishDate datetime,@MinorVersionNr int,@PublishedByUserSk int;
@@ -1202,7 +1199,7 @@ INSERT INTO [Conf].[VersionMinor]([ModelId],[MajorId],[MinorVersionNumber],[Publ
 VALUES(@ModelId, @MajorId, @MinorVersionNr, @PublishDate, @PublishedByUserSk, @SegmentId, @BasedOnMinorId, @Comment);
 COMMIT TRAN END TRY 
 BEGIN CATCH 
-IF @@TRANCOUNT > 0 ROLLBACK TRAN END CATCH
+IF @@TRANCOUNT > 0 ROLLBACK TRAN; THROW; END CATCH
 ";
 
             try
@@ -1239,6 +1236,7 @@ IF @@TRANCOUNT > 0 ROLLBACK TRAN END CATCH
             catch (System.Exception e)
             {
                 EventLogs.WriteEvent("Could not insert new Minor Version in the Normevia SQL database : " + e.Message, "Error");
+                throw;
             }
         }
 
