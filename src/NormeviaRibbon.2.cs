@@ -59,14 +59,16 @@ namespace Normevia
                             {
                                 BasicHttpBinding basicHttpBinding = new BasicHttpBinding();
                                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                                // A new channel is created for each call and is not closed here.
-                                mstable = new ChannelFactory<INormeviaService>(basicHttpBinding, endpointAddress).CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                                // A new channel is created for each call and closed with its factory after it.
+                                ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(basicHttpBinding, endpointAddress);
+                                using (DBController.Closing(factory)) mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                             }
                             else if (webserviceProtocol == "https://")
                             {
                                 BasicHttpsBinding basicHttpsBinding = new BasicHttpsBinding();
                                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                                mstable = new ChannelFactory<INormeviaService>(basicHttpsBinding, endpointAddress).CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                                ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(basicHttpsBinding, endpointAddress);
+                                using (DBController.Closing(factory)) mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                             }
                             else if (webserviceProtocol == "net.tcp://")
                             {
@@ -76,13 +78,14 @@ namespace Normevia
                                 // Delegation lets the service pass the user's Windows identity on
                                 // to the database when AD login is used.
                                 factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
-                                mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                                using (DBController.Closing(factory)) mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                             }
                             else
                             {
                                 BasicHttpBinding basicHttpBinding = new BasicHttpBinding();
                                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                                mstable = new ChannelFactory<INormeviaService>(basicHttpBinding, endpointAddress).CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                                ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(basicHttpBinding, endpointAddress);
+                                using (DBController.Closing(factory)) mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                             }
 
                             // Each entry is handled on its own; a failure on one sheet shows a
@@ -111,10 +114,6 @@ namespace Normevia
                                         range = sheet.Range[mTable.SheetName];
                                         try
                                         {
-                                            // Only constants in the first data row are cleared, so
-                                            // formulas there survive; the row itself is kept
-                                            // because a table needs at least one data row.
-                                            range.Rows[1].SpecialCells(XlCellType.xlCellTypeConstants).ClearContents();
                                             if (range != null)
                                             {
                                                 // A table with only one data row has nothing below
@@ -124,11 +123,15 @@ namespace Normevia
                                                     
                                                     // Every data row below the first is deleted rather
                                                     // than cleared, so after this the table holds just
-                                                    // one row. If the first-row ClearContents throws,
-                                                    // this step is skipped as well.
+                                                    // one row.
                                                     range.Offset[1, 0].Resize[range.Rows.Count - 1, range.Columns.Count].Rows.Delete(Type.Missing);
                                                 }
                                             }
+                                            // Only constants in the first data row are cleared, so
+                                            // formulas there survive; the row itself is kept
+                                            // because a table needs at least one data row. With no
+                                            // constants in it this throws, after the rows below went.
+                                            range.Rows[1].SpecialCells(XlCellType.xlCellTypeConstants).ClearContents();
                                         }
                                         catch (Exception ex)
                                         {
@@ -215,17 +218,16 @@ namespace Normevia
                                         range = sheet.Range[mTable.SheetName];
                                         try
                                         {
-                                            range.Rows[1].SpecialCells(XlCellType.xlCellTypeConstants).ClearContents();
                                             if(range != null)
                                             {
                                                 if (range.Rows.Count > 1)
                                                 {
                                                     // Same as the webservice branch: the rows below the
-                                                    // first are deleted only if the first-row clear did
-                                                    // not throw.
+                                                    // first are deleted before the first row is cleared.
                                                     range.Offset[1, 0].Resize[range.Rows.Count - 1, range.Columns.Count].Rows.Delete(Type.Missing);
                                                 }
                                             }
+                                            range.Rows[1].SpecialCells(XlCellType.xlCellTypeConstants).ClearContents();
                                         }
                                         catch (Exception ex)
                                         {

@@ -40,376 +40,389 @@ namespace Normevia
                     activeWorkbook.Unprotect();
                 
                 int i = 0;
-                if (connectionType == "Webservice")
+                try
                 {
-                    IEnumerable<NormeviaService.ModelTableAndSheetInfo> sheetsAndTables;
-                    if (webserviceProtocol == "http://")
+                    if (connectionType == "Webservice")
                     {
-                        var binding = new BasicHttpBinding();
-                        var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        var client = factory.CreateChannel(endpointAddress);
-                        sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                    }
-                    else if(webserviceProtocol == "https://")
-                    {
-                        var binding = new BasicHttpsBinding();
-                        var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        var client = factory.CreateChannel(endpointAddress);
-                        sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                    }
-                    else if (webserviceProtocol == "net.tcp://")
-                    {
-                        var binding = new NetTcpBinding();
-                        var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        // Delegation lets the service pass on the caller's Windows identity when
-                        // it reaches the database.
-                        factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
-                        var client = factory.CreateChannel(endpointAddress);
-                        sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        IEnumerable<NormeviaService.ModelTableAndSheetInfo> sheetsAndTables;
+                        if (webserviceProtocol == "http://")
+                        {
+                            var binding = new BasicHttpBinding();
+                            var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                            var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                            var client = factory.CreateChannel(endpointAddress);
+                            using (DBController.Closing(factory)) sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        }
+                        else if(webserviceProtocol == "https://")
+                        {
+                            var binding = new BasicHttpsBinding();
+                            var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                            var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                            var client = factory.CreateChannel(endpointAddress);
+                            using (DBController.Closing(factory)) sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        }
+                        else if (webserviceProtocol == "net.tcp://")
+                        {
+                            var binding = new NetTcpBinding();
+                            var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                            var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                            // Delegation lets the service pass on the caller's Windows identity when
+                            // it reaches the database.
+                            factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
+                            var client = factory.CreateChannel(endpointAddress);
+                            using (DBController.Closing(factory)) sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        }
+                        else
+                        {
+                            // Any unrecognised protocol falls back to plain HTTP.
+                            var binding = new BasicHttpBinding();
+                            var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
+                            var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
+                            var client = factory.CreateChannel(endpointAddress);
+                            using (DBController.Closing(factory)) sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        }
+                        foreach (var sheetAndTable in sheetsAndTables)
+                        {
+                            Microsoft.Office.Interop.Excel.Worksheet currentExcelSheet = activeWorkbook.Worksheets[sheetAndTable.SheetName];
+                            bool showTotalRowAgain = false;
+                            Microsoft.Office.Interop.Excel.ListObject excelTable;
+                            // Totals are switched off before reading. Otherwise the total row could
+                            // fall inside the named range and be saved as data. showTotalRowAgain
+                            // remembers to restore it once the after-save macro has run.
+                            if (sheetAndTable.IsTable == 1)
+                            {
+                                excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
+                                if (excelTable.ShowTotals == true)
+                                {
+                                    showTotalRowAgain = true;
+                                    excelTable.ShowTotals = false;
+                                }
+                                HelpClass.COMObjectCleanup(excelTable);
+                            }
+
+                        
+                            //PERFORM BEFORE SAVE START
+                            if (sheetAndTable.BeforeSave != "")
+                            {
+                                try
+                                {
+                                    // Macro failures are swallowed, so a missing or failing
+                                    // before-save macro never stops the save of this sheet.
+                                    app.Run(sheetAndTable.BeforeSave);
+                                }
+                                catch
+                                {
+                                    //nothing
+                                }
+                            }
+                            //PERFORM BEFORE SAVE END
+
+                            if (sheetAndTable.InsertCommand != "")
+                            {
+                                try
+                                {
+                                    Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Unprotect();
+                                    Microsoft.Office.Interop.Excel.Range excelSheet;
+                                    // For a table, the range is looked up by the sheet name on the
+                                    // sheet itself. Otherwise it is a workbook-level defined name with
+                                    // that same name. So the configured SheetName must also name the
+                                    // table or range.
+                                    if (sheetAndTable.IsTable == 1)
+                                        excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
+                                    else
+                                        excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
+
+                                    DataTable inputTable = new DataTable();
+                                    // The key column is named after the SQL table name without its
+                                    // schema prefix plus "Id". For example, "dbo.Sales" gives
+                                    // "SalesId". With no "." in the name, IndexOf returns -1 and the
+                                    // whole name is used.
+                                    inputTable.Columns.Add(sheetAndTable.SQLtableName.Substring(sheetAndTable.SQLtableName.IndexOf(".") + 1, sheetAndTable.SQLtableName.Length - sheetAndTable.SQLtableName.IndexOf(".") - 1) + "Id", typeof(int));
+                                    foreach (string columnName in HelpClass.MiddleColumnNames(sheetAndTable.InsertCommand))
+                                        inputTable.Columns.Add(columnName);
+
+                                    inputTable.Columns.Add("MinorId", typeof(int));
+                                    // One new minor id is fetched per sheet, before that sheet's rows
+                                    // are read. Every row in this sheet's bulk save carries it.
+                                    int newMinorVersionId = DBController.GetNextAvailableMinorId();
+
+                                    for (int z = 1; z <= excelSheet.Rows.Count; z++)
+                                    {
+                                        DataRow inputRow = inputTable.NewRow();
+                                        int j = 0;
+                                        for (int k = 1; k <= excelSheet.Columns.Count; k++)
+                                        {
+                                            // Cell k of the sheet range goes into DataTable column k,
+                                            // because column 0 is the row-number key column. The range
+                                            // must therefore have exactly as many columns as
+                                            // MiddleColumnNames returned. One column more than that
+                                            // would land on the MinorId column, and two more would be
+                                            // out of range and throw.
+                                            inputRow[k] = excelSheet.Cells[z, k].Value2;
+                                            // A cell counts as empty when it is DBNull, blank after
+                                            // removing spaces, or the text "-1". A null Value2 is
+                                            // stored as DBNull by the DataRow indexer, so it is
+                                            // counted here too.
+                                            if (DBNull.Value.Equals(inputRow[k]) || inputRow[k].ToString().Replace(" ", "") == "" || inputRow[k].ToString() == "-1")
+                                                j += 1;
+                                        }
+
+                                        // A row is only saved if at least one cell is non-empty. For
+                                        // example, with 4 columns and j == 4 the row is skipped, but z
+                                        // still advances. Saved rows therefore keep their original
+                                        // sheet row number as the Id, and gaps appear where blank rows
+                                        // were.
+                                        if (j < excelSheet.Columns.Count)
+                                        {
+                                            inputRow[0] = z;
+                                            // MinorId is the last column: the key column plus
+                                            // Columns.Count middle columns. For example, with 5 sheet
+                                            // columns it is at index 6.
+                                            inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
+                                            inputTable.Rows.Add(inputRow);
+                                        }
+                                    }
+                                    // The counter i counts only sheets that actually saved rows. A
+                                    // sheet whose rows were all empty does not, on its own, cause a
+                                    // new minor version to be recorded below.
+                                    if (inputTable.Rows.Count > 0)
+                                    {
+                                        DBController.InsertEntireDataTable(sheetAndTable.InsertCommand, newMinorVersionId, sheetAndTable.SQLtableName, inputTable);
+                                        i += 1;
+                                    }
+
+
+
+                                    // The whole sheet is locked and then only the data range is
+                                    // unlocked, so that after re-protection only the data cells stay
+                                    // editable. This step is skipped if anything above threw; the
+                                    // sheet is then protected again in the catch.
+                                    currentExcelSheet.Cells.Locked = true;
+                                    excelSheet.Cells.Locked = false;
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Protect();
+                                    HelpClass.COMObjectCleanup(excelSheet);
+                                }
+                                catch (Exception ex)
+                                {
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Protect();
+                                    if (Pf.Visible == true)
+                                        Pf.Close();
+                                    MessageBox.Show(ex.Message);
+                                }
+                            }
+
+                            if (sheetAndTable.AfterSave != "")
+                            {
+                                try
+                                {
+                                    app.Run(sheetAndTable.AfterSave);
+                                }
+                                catch
+                                {
+                                    //nothing
+                                }
+                            }
+                            if (showTotalRowAgain == true)
+                            {
+                                excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
+                                excelTable.ShowTotals = true;
+                                HelpClass.COMObjectCleanup(excelTable);
+                            }
+                            HelpClass.COMObjectCleanup(currentExcelSheet);
+                        }
                     }
                     else
                     {
-                        // Any unrecognised protocol falls back to plain HTTP.
-                        var binding = new BasicHttpBinding();
-                        var endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                        var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        var client = factory.CreateChannel(endpointAddress);
-                        sheetsAndTables = client.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
-                    }
-                    foreach (var sheetAndTable in sheetsAndTables)
-                    {
-                        Microsoft.Office.Interop.Excel.Worksheet currentExcelSheet = activeWorkbook.Worksheets[sheetAndTable.SheetName];
-                        bool showTotalRowAgain = false;
-                        Microsoft.Office.Interop.Excel.ListObject excelTable;
-                        // Totals are switched off before reading. Otherwise the total row could
-                        // fall inside the named range and be saved as data. showTotalRowAgain
-                        // remembers to restore it once the after-save macro has run.
-                        if (sheetAndTable.IsTable == 1)
+                        // The direct database path is the same as the web service path, except that it
+                        // also runs the configured after-insert SQL for the new minor id.
+                        foreach (var sheetAndTable in DataCollection.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark))
                         {
-                            excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
-                            if (excelTable.ShowTotals == true)
+                            Microsoft.Office.Interop.Excel.Worksheet currentExcelSheet = activeWorkbook.Worksheets[sheetAndTable.SheetName];
+
+                            bool showTotalRowAgain = false;
+                            Microsoft.Office.Interop.Excel.ListObject excelTable;
+                            if (sheetAndTable.IsTable == 1)
                             {
-                                showTotalRowAgain = true;
-                                excelTable.ShowTotals = false;
-                            }
-                            HelpClass.COMObjectCleanup(excelTable);
-                        }
-
-                        
-                        //PERFORM BEFORE SAVE START
-                        if (sheetAndTable.BeforeSave != "")
-                        {
-                            try
-                            {
-                                // Macro failures are swallowed, so a missing or failing
-                                // before-save macro never stops the save of this sheet.
-                                app.Run(sheetAndTable.BeforeSave);
-                            }
-                            catch
-                            {
-                                //nothing
-                            }
-                        }
-                        //PERFORM BEFORE SAVE END
-
-                        if (sheetAndTable.InsertCommand != "")
-                        {
-                            try
-                            {
-                                Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
-                                if (sheetAndTable.IsProtected == 1)
-                                    currentExcelSheet.Unprotect();
-                                Microsoft.Office.Interop.Excel.Range excelSheet;
-                                // For a table, the range is looked up by the sheet name on the
-                                // sheet itself. Otherwise it is a workbook-level defined name with
-                                // that same name. So the configured SheetName must also name the
-                                // table or range.
-                                if (sheetAndTable.IsTable == 1)
-                                    excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
-                                else
-                                    excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
-
-                                DataTable inputTable = new DataTable();
-                                // The key column is named after the SQL table name without its
-                                // schema prefix plus "Id". For example, "dbo.Sales" gives
-                                // "SalesId". With no "." in the name, IndexOf returns -1 and the
-                                // whole name is used.
-                                inputTable.Columns.Add(sheetAndTable.SQLtableName.Substring(sheetAndTable.SQLtableName.IndexOf(".") + 1, sheetAndTable.SQLtableName.Length - sheetAndTable.SQLtableName.IndexOf(".") - 1) + "Id", typeof(int));
-                                foreach (string columnName in HelpClass.MiddleColumnNames(sheetAndTable.InsertCommand))
-                                    inputTable.Columns.Add(columnName);
-
-                                inputTable.Columns.Add("MinorId", typeof(int));
-                                // One new minor id is fetched per sheet, before that sheet's rows
-                                // are read. Every row in this sheet's bulk save carries it.
-                                int newMinorVersionId = DBController.GetNextAvailableMinorId();
-
-                                for (int z = 1; z <= excelSheet.Rows.Count; z++)
+                                excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
+                                if (excelTable.ShowTotals == true)
                                 {
-                                    DataRow inputRow = inputTable.NewRow();
-                                    int j = 0;
-                                    for (int k = 1; k <= excelSheet.Columns.Count; k++)
-                                    {
-                                        // Cell k of the sheet range goes into DataTable column k,
-                                        // because column 0 is the row-number key column. The range
-                                        // must therefore have exactly as many columns as
-                                        // MiddleColumnNames returned. One column more than that
-                                        // would land on the MinorId column, and two more would be
-                                        // out of range and throw.
-                                        inputRow[k] = excelSheet.Cells[z, k].Value2;
-                                        // A cell counts as empty when it is DBNull, blank after
-                                        // removing spaces, or the text "-1". A null Value2 is
-                                        // stored as DBNull by the DataRow indexer, so it is
-                                        // counted here too.
-                                        if (DBNull.Value.Equals(inputRow[k]) || inputRow[k].ToString().Replace(" ", "") == "" || inputRow[k].ToString() == "-1")
-                                            j += 1;
-                                    }
-
-                                    // A row is only saved if at least one cell is non-empty. For
-                                    // example, with 4 columns and j == 4 the row is skipped, but z
-                                    // still advances. Saved rows therefore keep their original
-                                    // sheet row number as the Id, and gaps appear where blank rows
-                                    // were.
-                                    if (j < excelSheet.Columns.Count)
-                                    {
-                                        inputRow[0] = z;
-                                        // MinorId is the last column: the key column plus
-                                        // Columns.Count middle columns. For example, with 5 sheet
-                                        // columns it is at index 6.
-                                        inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
-                                        inputTable.Rows.Add(inputRow);
-                                    }
+                                    showTotalRowAgain = true;
+                                    excelTable.ShowTotals = false;
                                 }
-                                // The counter i counts only sheets that actually saved rows. A
-                                // sheet whose rows were all empty does not, on its own, cause a
-                                // new minor version to be recorded below.
-                                if (inputTable.Rows.Count > 0)
-                                {
-                                    DBController.InsertEntireDataTable(sheetAndTable.InsertCommand, newMinorVersionId, sheetAndTable.SQLtableName, inputTable);
-                                    i += 1;
-                                }
-
-
-
-                                // The whole sheet is locked and then only the data range is
-                                // unlocked, so that after re-protection only the data cells stay
-                                // editable. This step is skipped if anything above threw.
-                                currentExcelSheet.Cells.Locked = true;
-                                excelSheet.Cells.Locked = false;
-                                if (sheetAndTable.IsProtected == 1)
-                                    currentExcelSheet.Protect();
-                                HelpClass.COMObjectCleanup(excelSheet);
+                                HelpClass.COMObjectCleanup(excelTable);
                             }
-                            catch (Exception ex)
-                            {
-                                if (Pf.Visible == true)
-                                    Pf.Close();
-                                MessageBox.Show(ex.Message);
-                            }
-                        }
-
-                        if (sheetAndTable.AfterSave != "")
-                        {
-                            try
-                            {
-                                app.Run(sheetAndTable.AfterSave);
-                            }
-                            catch
-                            {
-                                //nothing
-                            }
-                        }
-                        if (showTotalRowAgain == true)
-                        {
-                            excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
-                            excelTable.ShowTotals = true;
-                            HelpClass.COMObjectCleanup(excelTable);
-                        }
-                        HelpClass.COMObjectCleanup(currentExcelSheet);
-                    }
-                }
-                else
-                {
-                    // The direct database path is the same as the web service path, except that it
-                    // also runs the configured after-insert SQL for the new minor id.
-                    foreach (var sheetAndTable in DataCollection.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark))
-                    {
-                        Microsoft.Office.Interop.Excel.Worksheet currentExcelSheet = activeWorkbook.Worksheets[sheetAndTable.SheetName];
-
-                        bool showTotalRowAgain = false;
-                        Microsoft.Office.Interop.Excel.ListObject excelTable;
-                        if (sheetAndTable.IsTable == 1)
-                        {
-                            excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
-                            if (excelTable.ShowTotals == true)
-                            {
-                                showTotalRowAgain = true;
-                                excelTable.ShowTotals = false;
-                            }
-                            HelpClass.COMObjectCleanup(excelTable);
-                        }
 
                         
 
-                        //PERFORM BEFORE SAVE START
-                        if (sheetAndTable.BeforeSave != "")
-                        {
-                            try
+                            //PERFORM BEFORE SAVE START
+                            if (sheetAndTable.BeforeSave != "")
                             {
-                                app.Run(sheetAndTable.BeforeSave);
+                                try
+                                {
+                                    app.Run(sheetAndTable.BeforeSave);
+                                }
+                                catch
+                                {
+                                    //nothing
+                                }
                             }
-                            catch
+                            //PERFORM BEFORE SAVE END
+
+                            if (sheetAndTable.InsertCommand != "")
                             {
-                                //nothing
-                            }
-                        }
-                        //PERFORM BEFORE SAVE END
+                                try
+                                {
+                                    Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Unprotect();
+                                    Microsoft.Office.Interop.Excel.Range excelSheet;
+                                    if (sheetAndTable.IsTable == 1)
+                                        excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
+                                    else
+                                        excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
 
-                        if (sheetAndTable.InsertCommand != "")
-                        {
-                            try
-                            {
-                                Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
-                                if (sheetAndTable.IsProtected == 1)
-                                    currentExcelSheet.Unprotect();
-                                Microsoft.Office.Interop.Excel.Range excelSheet;
-                                if (sheetAndTable.IsTable == 1)
-                                    excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
-                                else
-                                    excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
+                                    DataTable inputTable = new DataTable();
+                                    inputTable.Columns.Add(sheetAndTable.SQLtableName.Substring(sheetAndTable.SQLtableName.IndexOf(".") + 1, sheetAndTable.SQLtableName.Length - sheetAndTable.SQLtableName.IndexOf(".") - 1) + "Id", typeof(int));
+                                    foreach (string columnName in HelpClass.MiddleColumnNames(sheetAndTable.InsertCommand))
+                                        inputTable.Columns.Add(columnName);
 
-                                DataTable inputTable = new DataTable();
-                                inputTable.Columns.Add(sheetAndTable.SQLtableName.Substring(sheetAndTable.SQLtableName.IndexOf(".") + 1, sheetAndTable.SQLtableName.Length - sheetAndTable.SQLtableName.IndexOf(".") - 1) + "Id", typeof(int));
-                                foreach (string columnName in HelpClass.MiddleColumnNames(sheetAndTable.InsertCommand))
-                                    inputTable.Columns.Add(columnName);
-
-                                inputTable.Columns.Add("MinorId", typeof(int));
-                                int newMinorVersionId = DBController.GetNextAvailableMinorId();
+                                    inputTable.Columns.Add("MinorId", typeof(int));
+                                    int newMinorVersionId = DBController.GetNextAvailableMinorId();
  
-                                for (int z = 1; z <= excelSheet.Rows.Count; z++)
-                                {
-                                    DataRow inputRow = inputTable.NewRow();
-                                    int j = 0;
-                                    for (int k = 1; k <= excelSheet.Columns.Count; k++)
+                                    for (int z = 1; z <= excelSheet.Rows.Count; z++)
                                     {
-                                        inputRow[k] = excelSheet.Cells[z, k].Value2;
-                                        if (DBNull.Value.Equals(inputRow[k]) || inputRow[k].ToString().Replace(" ", "") == "" || inputRow[k].ToString() == "-1")
-                                            j += 1;
+                                        DataRow inputRow = inputTable.NewRow();
+                                        int j = 0;
+                                        for (int k = 1; k <= excelSheet.Columns.Count; k++)
+                                        {
+                                            inputRow[k] = excelSheet.Cells[z, k].Value2;
+                                            if (DBNull.Value.Equals(inputRow[k]) || inputRow[k].ToString().Replace(" ", "") == "" || inputRow[k].ToString() == "-1")
+                                                j += 1;
+                                        }
+
+                                        if (j < excelSheet.Columns.Count)
+                                        {
+                                            inputRow[0] = z;
+                                            inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
+                                            inputTable.Rows.Add(inputRow);
+                                        }
+                                    }
+                                    if (inputTable.Rows.Count > 0)
+                                    {
+                                        DataCollection.SqlBulkSave(inputTable, sheetAndTable.SQLtableName);
+                                        i += 1;
                                     }
 
-                                    if (j < excelSheet.Columns.Count)
+                                    // This runs even when no rows were saved, using the minor id
+                                    // fetched for this sheet.
+                                    if(sheetAndTable.AfterInsertCommand != "")
                                     {
-                                        inputRow[0] = z;
-                                        inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
-                                        inputTable.Rows.Add(inputRow);
+                                        Pf.ProgressText = "After Save SQL " + sheetAndTable.SheetName;
+                                        DataCollection.AfterInsertStatement(sheetAndTable.AfterInsertCommand, newMinorVersionId);
                                     }
+
+                                    currentExcelSheet.Cells.Locked = true;
+                                    excelSheet.Cells.Locked = false;
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Protect();
+                                    HelpClass.COMObjectCleanup(excelSheet);
                                 }
-                                if (inputTable.Rows.Count > 0)
+                                catch (Exception ex)
                                 {
-                                    DataCollection.SqlBulkSave(inputTable, sheetAndTable.SQLtableName);
-                                    i += 1;
+                                    if (sheetAndTable.IsProtected == 1)
+                                        currentExcelSheet.Protect();
+                                    if (Pf.Visible == true)
+                                        Pf.Close();
+                                    MessageBox.Show(ex.Message);
                                 }
+                            }
 
-                                // This runs even when no rows were saved, using the minor id
-                                // fetched for this sheet.
-                                if(sheetAndTable.AfterInsertCommand != "")
+                            if (sheetAndTable.AfterSave != "")
+                            {
+                                try
                                 {
-                                    Pf.ProgressText = "After Save SQL " + sheetAndTable.SheetName;
-                                    DataCollection.AfterInsertStatement(sheetAndTable.AfterInsertCommand, newMinorVersionId);
+                                    app.Run(sheetAndTable.AfterSave);
                                 }
+                                catch
+                                {
+                                    //nothing
+                                }
+                            }
 
-                                currentExcelSheet.Cells.Locked = true;
-                                excelSheet.Cells.Locked = false;
-                                if (sheetAndTable.IsProtected == 1)
-                                    currentExcelSheet.Protect();
-                                HelpClass.COMObjectCleanup(excelSheet);
-                            }
-                            catch (Exception ex)
+                            if (showTotalRowAgain == true)
                             {
-                                if (Pf.Visible == true)
-                                    Pf.Close();
-                                MessageBox.Show(ex.Message);
+                                excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
+                                excelTable.ShowTotals = true;
+                                HelpClass.COMObjectCleanup(excelTable);
                             }
+                            HelpClass.COMObjectCleanup(currentExcelSheet);
                         }
-
-                        if (sheetAndTable.AfterSave != "")
-                        {
-                            try
-                            {
-                                app.Run(sheetAndTable.AfterSave);
-                            }
-                            catch
-                            {
-                                //nothing
-                            }
-                        }
-
-                        if (showTotalRowAgain == true)
-                        {
-                            excelTable = currentExcelSheet.ListObjects[sheetAndTable.SheetName];
-                            excelTable.ShowTotals = true;
-                            HelpClass.COMObjectCleanup(excelTable);
-                        }
-                        HelpClass.COMObjectCleanup(currentExcelSheet);
                     }
-                }
 
-                // A new minor version is recorded only if at least one sheet saved rows. It is
-                // based on the currently selected segment, major and minor versions.
-                if (i > 0)
-                {
-                    Pf.ProgressText = usedLanguageTranslation.RibbonText10;
-
-                    DBController.AddNewMinorVersion(selectionProperties.ModelId, selectionProperties.MajorVersionId, ThisAddIn.currentWorkbook.LoggedOnUsername, selectionProperties.SegmentId, selectionProperties.MinorVersionId, Comments);
-
-                    try
+                    // A new minor version is recorded only if at least one sheet saved rows. It is
+                    // based on the currently selected segment, major and minor versions.
+                    if (i > 0)
                     {
-                        // The wait cursor is reset on both the normal and the exception paths. Any
-                        // error while refreshing is swallowed.
-                        Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlWait; 
+                        Pf.ProgressText = usedLanguageTranslation.RibbonText10;
+
+                        DBController.AddNewMinorVersion(selectionProperties.ModelId, selectionProperties.MajorVersionId, ThisAddIn.currentWorkbook.LoggedOnUsername, selectionProperties.SegmentId, selectionProperties.MinorVersionId, Comments);
+
+                        try
+                        {
+                            // The wait cursor is reset on both the normal and the exception paths. Any
+                            // error while refreshing is swallowed.
+                            Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlWait; 
                         
-                        ClearDropdowns();
-                        if (ThisAddIn.currentWorkbook.LoggedOnUsername != "" && ThisAddIn.currentWorkbook.IsLoggedOn == true)
-                        {
-                            RefreshSegments(this.selectionProperties.SegmentId);
-                            RefreshMajors(this.selectionProperties.MajorVersionId);
-                            // -1 is passed for the minor version, instead of the previously
-                            // selected id.
-                            RefreshMinors(-1);
+                            ClearDropdowns();
+                            if (ThisAddIn.currentWorkbook.LoggedOnUsername != "" && ThisAddIn.currentWorkbook.IsLoggedOn == true)
+                            {
+                                RefreshSegments(this.selectionProperties.SegmentId);
+                                RefreshMajors(this.selectionProperties.MajorVersionId);
+                                // -1 is passed for the minor version, instead of the previously
+                                // selected id.
+                                RefreshMinors(-1);
 
-                            // This must run after the dropdowns are refreshed, because it reads
-                            // the new selection back into selectionProperties. GetData then loads
-                            // that minor version.
-                            currentSelectionProperties();
+                                // This must run after the dropdowns are refreshed, because it reads
+                                // the new selection back into selectionProperties. GetData then loads
+                                // that minor version.
+                                currentSelectionProperties();
 
-                            if (NormeviaRibbon.getDataAfterSave) {
-                                ClearWorkbook(true);
-                                GetData(selectionProperties.MinorVersionId, false);
-                            }
+                                if (NormeviaRibbon.getDataAfterSave) {
+                                    ClearWorkbook(true);
+                                    GetData(selectionProperties.MinorVersionId, false);
+                                }
                             
-                            btnSave.Enabled = true;
-                            ThisAddIn.currentWorkbook.LastGotMinorId = this.selectionProperties.MinorVersionId;
-                            // The updated workbook state is written back into the dictionary under
-                            // its full name.
-                            ThisAddIn.WbDict[ThisAddIn.currentWorkbook.WbFullName] = ThisAddIn.currentWorkbook;
+                                btnSave.Enabled = true;
+                                ThisAddIn.currentWorkbook.LastGotMinorId = this.selectionProperties.MinorVersionId;
+                                // The updated workbook state is written back into the dictionary under
+                                // its full name.
+                                ThisAddIn.WbDict[ThisAddIn.currentWorkbook.WbFullName] = ThisAddIn.currentWorkbook;
+                            }
+                            Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlDefault;
                         }
-                        Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlDefault;
-                    }
-                    catch
-                    {
-                        Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlDefault;
+                        catch
+                        {
+                            Globals.ThisAddIn.Application.Cursor = Microsoft.Office.Interop.Excel.XlMousePointer.xlDefault;
+                        }
                     }
                 }
-                // IsModelProtected is asked again here. It is applied symmetrically with the
-                // unprotect at the start only if the answer has not changed.
-                if (DBController.IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark) == true)
-                    activeWorkbook.Protect();
-                
-                HelpClass.COMObjectCleanup(activeWorkbook);
-                if (Pf.Visible == true)
-                    Pf.Close();
+                finally
+                {
+                    // The workbook is protected again and the progress form closed also when the
+                    // save stops on an error.
+                    // IsModelProtected is asked again here. It is applied symmetrically with the
+                    // unprotect at the start only if the answer has not changed.
+                    if (DBController.IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark) == true)
+                        activeWorkbook.Protect();
+
+                    HelpClass.COMObjectCleanup(activeWorkbook);
+                    if (Pf.Visible == true)
+                        Pf.Close();
+                }
             }
             else
                 MessageBox.Show("Make sure You have a working Internet connection and that the server is running.", "Connection Lost", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -427,39 +440,47 @@ namespace Normevia
             var app = Globals.ThisAddIn.Application;
             Microsoft.Office.Interop.Excel.Workbook activeWorkbook = app.ActiveWorkbook;
 
-            if (connectionType == "Webservice")
+            try
             {
-                foreach (var sheetAndTable in DBController.CreateServiceClient().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin))
+                if (connectionType == "Webservice")
                 {
-                    RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
-                    Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
-                    DataTable dataTable = DBController.GetDataFromStatementWebservice(sheetAndTable.SelectCommand, minorId, useADlogin).SelectResult;
-                    WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
-                    RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
+                    ChannelFactory<NormeviaService.INormeviaService> factory = DBController.CreateServiceFactory();
+                    NormeviaService.ModelTableAndSheetInfo[] sheetsAndTables;
+                    using (DBController.Closing(factory)) sheetsAndTables = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                    foreach (var sheetAndTable in sheetsAndTables)
+                    {
+                        RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
+                        Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
+                        DataTable dataTable = DBController.GetDataFromStatementWebservice(sheetAndTable.SelectCommand, minorId, useADlogin).SelectResult;
+                        WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
+                        RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
+                    }
+                }
+                else
+                {
+                    foreach (var sheetAndTable in DataCollection.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark))
+                    {
+                        RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
+                        Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
+                        if (sheetAndTable.BeforeSelectCommand != "")
+                            DataCollection.BeforeSelectStatement(sheetAndTable.BeforeSelectCommand, minorId);
+
+                        DataTable dataTable;
+                        if (sheetAndTable.RequiresUserIdentity)
+                            dataTable = DataCollection.ReportingDataTableFromSelectStatement(sheetAndTable.SelectCommand, true, ThisAddIn.currentWorkbook.LoggedOnUsername, minorId);
+                        else
+                            dataTable = DataCollection.DataTableFromSelectStatement(sheetAndTable.SelectCommand, minorId);
+                        WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
+                        RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
+                    }
                 }
             }
-            else
+            finally
             {
-                foreach (var sheetAndTable in DataCollection.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark))
-                {
-                    RunMacro(app, sheetAndTable.BeforeGet, suppressVBAMacros);
-                    Pf.ProgressText = usedLanguageTranslation.Getting + " " + sheetAndTable.SheetName;
-                    if (sheetAndTable.BeforeSelectCommand != "")
-                        DataCollection.BeforeSelectStatement(sheetAndTable.BeforeSelectCommand, minorId);
-
-                    DataTable dataTable;
-                    if (sheetAndTable.RequiresUserIdentity)
-                        dataTable = DataCollection.ReportingDataTableFromSelectStatement(sheetAndTable.SelectCommand, true, ThisAddIn.currentWorkbook.LoggedOnUsername, minorId);
-                    else
-                        dataTable = DataCollection.DataTableFromSelectStatement(sheetAndTable.SelectCommand, minorId);
-                    WriteDataToSheet(activeWorkbook, sheetAndTable.SheetName, sheetAndTable.IsTable == 1, sheetAndTable.IsProtected == 1, sheetAndTable.TableId, sheetAndTable.SelectCommand, dataTable);
-                    RunMacro(app, sheetAndTable.AfterGet, suppressVBAMacros);
-                }
+                HelpClass.COMObjectCleanup(activeWorkbook);
+                if (Pf.Visible == true)
+                    Pf.Close();
             }
-
-            HelpClass.COMObjectCleanup(activeWorkbook);
-            if (Pf.Visible == true)
-                Pf.Close();
         }
 
         /// <summary>
@@ -565,7 +586,7 @@ namespace Normevia
                         // The access list is filtered to the one entry matching all three selected
                         // ids. SingleOrDefault throws if more than one matches. If none matches it
                         // returns null, and reading the fields below then throws.
-                        something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     } 
@@ -576,7 +597,7 @@ namespace Normevia
                         var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         var client = factory.CreateChannel(endpointAddress);
 
-                        something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     }
@@ -588,7 +609,7 @@ namespace Normevia
                         factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
                         var client = factory.CreateChannel(endpointAddress);
 
-                        something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     } else
@@ -598,7 +619,7 @@ namespace Normevia
                         var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         var client = factory.CreateChannel(endpointAddress);
 
-                        something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     }

@@ -48,7 +48,7 @@ namespace Normevia
                         // key. Relabeling the language entries would therefore change what the
                         // service is asked for. If no language is selected, SelectedItem is null
                         // and the method ends in the catch.
-                        translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
 
                     }
                     else if (webserviceProtocol == "https://")
@@ -61,7 +61,7 @@ namespace Normevia
                         ChannelFactory<NormeviaService.INormeviaService> channelFactory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
                     }
                     else if (webserviceProtocol == "net.tcp://")
                     {
@@ -77,7 +77,7 @@ namespace Normevia
                         channelFactory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
                         NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
                     }
                     else
                     {
@@ -87,7 +87,7 @@ namespace Normevia
                         ChannelFactory<NormeviaService.INormeviaService> channelFactory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
 
                     }
 

@@ -291,6 +291,7 @@ namespace Normevia
                             catch (Exception ex)
                             {
                                 Globals.ThisAddIn.Application.Cursor = XlMousePointer.xlDefault;
+                                HelpClass.EnableExcelAutoupdate(excelInstance);
                                 EventLogs.WriteEvent("Could not perform User & Password login : " + ex.Message,
                                     "Error");
                                 MessageBox.Show("User&Pass Login code error:" + "\r\n" + "\r\n" +
@@ -345,6 +346,7 @@ namespace Normevia
                             catch (Exception ex)
                             {
                                 Globals.ThisAddIn.Application.Cursor = XlMousePointer.xlDefault;
+                                HelpClass.EnableExcelAutoupdate(excelInstance);
                                 EventLogs.WriteEvent("Could not perform AD Trusted Domain login : " + ex.Message,
                                     "Error");
                                 MessageBox.Show("AD Login code error:" + "\r\n" + "\r\n" +
@@ -416,8 +418,14 @@ namespace Normevia
                     // Dropdowns and workbook data are cleared before the logon state is reset, and
                     // the ribbon controls are then set back to the logged-out layout with only
                     // Config left enabled.
-                    ClearWorkbook(false);
-                    HelpClass.EnableExcelAutoupdate(excelInstance);
+                    try
+                    {
+                        ClearWorkbook(false);
+                    }
+                    finally
+                    {
+                        HelpClass.EnableExcelAutoupdate(excelInstance);
+                    }
 
                     ThisAddIn.currentWorkbook.IsLoggedOn = false;
                     ThisAddIn.currentWorkbook.LoggedOnUsername = "";
@@ -535,9 +543,15 @@ namespace Normevia
                     HelpClass.DisableExcelAutoupdate(excelInstance);
                     // The workbook is cleared before loading so rows from the earlier selection do
                     // not remain.
-                    ClearWorkbook(true);
-                    GetData(selectionProperties.MinorVersionId, false);
-                    HelpClass.EnableExcelAutoupdate(excelInstance);
+                    try
+                    {
+                        ClearWorkbook(true);
+                        GetData(selectionProperties.MinorVersionId, false);
+                    }
+                    finally
+                    {
+                        HelpClass.EnableExcelAutoupdate(excelInstance);
+                    }
 
                     // LastGotMinorId records which minor is in the workbook; the selection
                     // handlers enable Save only when the selected minor matches it.
@@ -704,8 +718,14 @@ namespace Normevia
                 HelpClass.ExitExcelEditMode(excelInstance, selectedRange);
                 HelpClass.COMObjectCleanup(selectedRange);
                 HelpClass.DisableExcelAutoupdate(excelInstance);
-                ClearWorkbook(false);
-                HelpClass.EnableExcelAutoupdate(excelInstance);
+                try
+                {
+                    ClearWorkbook(false);
+                }
+                finally
+                {
+                    HelpClass.EnableExcelAutoupdate(excelInstance);
+                }
             }
             else
             {
@@ -754,9 +774,15 @@ namespace Normevia
                             HelpClass.DisableExcelAutoupdate(excelInstance);
                             // Filters and sorting are cleared before saving, so the whole table is
                             // saved and not only the filtered or re-sorted view.
-                            ClearExcelFiltersAndSorting();
-                            SaveDataEntireTable(commentToAdd);
-                            HelpClass.EnableExcelAutoupdate(excelInstance);
+                            try
+                            {
+                                ClearExcelFiltersAndSorting();
+                                SaveDataEntireTable(commentToAdd);
+                            }
+                            finally
+                            {
+                                HelpClass.EnableExcelAutoupdate(excelInstance);
+                            }
                         }
                     }
                 }

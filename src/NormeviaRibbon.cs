@@ -179,8 +179,8 @@ namespace Normevia
                         // BeginConnect is never completed with EndConnect. The wait handle only
                         // reports whether the connect finished within the timeout, and disposing
                         // the socket abandons any attempt still pending. The result is true only
-                        // when the connect completes inside the window.
-                        success = tcp_client.BeginConnect(address, port, null, null).AsyncWaitHandle.WaitOne(timeout, true);
+                        // when the connect succeeds inside the window; a refused one also finishes.
+                        success = tcp_client.BeginConnect(address, port, null, null).AsyncWaitHandle.WaitOne(timeout, true) && tcp_client.Connected;
                         tcp_client.Close();
                     }
 
@@ -255,9 +255,9 @@ namespace Normevia
 
         private void ClearNamedRangeFilterAndSort(Excel.Worksheet xlSheet)
         {
-            // A sheet-level AutoFilter can be present without an active filter. In that case
-            // ShowAllData can throw, and the caller's catch then reports the sheet as not found.
-            if (xlSheet.AutoFilter != null)
+            // A sheet-level AutoFilter can be present without an active filter, and ShowAllData
+            // throws then, so it is called only when a filter is applied, as for a table.
+            if (xlSheet.AutoFilter != null && xlSheet.AutoFilter.FilterMode)
             {
                 xlSheet.AutoFilter.ShowAllData();
             }
@@ -276,7 +276,8 @@ namespace Normevia
 
                 // Each protocol builds its own binding. The net.tcp branch also allows Windows
                 // credential delegation so the service can act as the user downstream. Unknown
-                // protocols fall back to plain HTTP. The channels are never closed here.
+                // protocols fall back to plain HTTP. Each factory, with its channel, is closed
+                // after the call.
                 if (connectionType == "Webservice")
                 {
                     IEnumerable<Normevia.NormeviaService.ModelTableAndSheetInfo> modelTableAndSheets;
@@ -290,7 +291,7 @@ namespace Normevia
 
                         Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
 
-                        modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                        using (DBController.Closing(httpfactory)) modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                     }
                     else if (webserviceProtocol == "https://")
                     {
@@ -301,7 +302,7 @@ namespace Normevia
 
                         Normevia.NormeviaService.INormeviaService normeviaService = httpsfactory.CreateChannel(httpsad);
 
-                        modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                        using (DBController.Closing(httpsfactory)) modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                     }
                     else if (webserviceProtocol == "net.tcp://")
                     {
@@ -313,7 +314,7 @@ namespace Normevia
 
                         Normevia.NormeviaService.INormeviaService normeviaService = tpfactory.CreateChannel(tpad);
 
-                        modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                        using (DBController.Closing(tpfactory)) modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                     }
                     else
                     {
@@ -324,7 +325,7 @@ namespace Normevia
 
                         Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
 
-                        modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
+                        using (DBController.Closing(httpfactory)) modelTableAndSheets = normeviaService.GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                     }
                     foreach (var n in modelTableAndSheets)
                     {
@@ -438,7 +439,7 @@ namespace Normevia
                     EndpointAddress httpad = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> httpfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(httpb, httpad);
                     Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
-                    languages = from g in normeviaService.GetTranslatedLanguages(false)
+                    using (DBController.Closing(httpfactory)) languages = from g in normeviaService.GetTranslatedLanguages(false)
                                     select g;
                 }
                 else if (webserviceProtocol == "https://")
@@ -447,7 +448,7 @@ namespace Normevia
                     EndpointAddress httpsad = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> httpsfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(httpsb, httpsad);
                     Normevia.NormeviaService.INormeviaService normeviaService = httpsfactory.CreateChannel(httpsad);
-                    languages = from g in normeviaService.GetTranslatedLanguages(false)
+                    using (DBController.Closing(httpsfactory)) languages = from g in normeviaService.GetTranslatedLanguages(false)
                                     select g;
                 }
                 else if (webserviceProtocol == "net.tcp://")
@@ -457,7 +458,7 @@ namespace Normevia
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> tpfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(tpb, tpad);
                     tpfactory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
                     Normevia.NormeviaService.INormeviaService normeviaService = tpfactory.CreateChannel(tpad);
-                    languages = from g in normeviaService.GetTranslatedLanguages(false)
+                    using (DBController.Closing(tpfactory)) languages = from g in normeviaService.GetTranslatedLanguages(false)
                                     select g;
                 }
                 else
@@ -466,7 +467,7 @@ namespace Normevia
                     EndpointAddress httpad = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> httpfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(httpb, httpad);
                     Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
-                    languages = from g in normeviaService.GetTranslatedLanguages(false)
+                    using (DBController.Closing(httpfactory)) languages = from g in normeviaService.GetTranslatedLanguages(false)
                                     select g;
                 }
 
@@ -539,7 +540,7 @@ namespace Normevia
                     Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
                     // User access rows repeat per segment, so they are grouped on id and name and
                     // one row is kept per segment.
-                    c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(httpfactory)) c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                         group a by new { a.SegmentId, a.SegmentName } into g
                         select g.First();
                 }
@@ -549,7 +550,7 @@ namespace Normevia
                     EndpointAddress httpsad = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> httpsfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(httpsb, httpsad);
                     Normevia.NormeviaService.INormeviaService normeviaService = httpsfactory.CreateChannel(httpsad);
-                    c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(httpsfactory)) c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                         group a by new { a.SegmentId, a.SegmentName } into g
                         select g.First();
                 }
@@ -560,7 +561,7 @@ namespace Normevia
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> tpfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(tpb, tpad);
                     tpfactory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
                     Normevia.NormeviaService.INormeviaService normeviaService = tpfactory.CreateChannel(tpad);
-                    c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(tpfactory)) c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                         group a by new { a.SegmentId, a.SegmentName } into g
                         select g.First();
                 }
@@ -570,7 +571,7 @@ namespace Normevia
                     EndpointAddress httpad = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<Normevia.NormeviaService.INormeviaService> httpfactory = new ChannelFactory<Normevia.NormeviaService.INormeviaService>(httpb, httpad);
                     Normevia.NormeviaService.INormeviaService normeviaService = httpfactory.CreateChannel(httpad);
-                    c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(httpfactory)) c = from a in normeviaService.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                         group a by new { a.SegmentId, a.SegmentName } into g
                         select g.First();
                 }

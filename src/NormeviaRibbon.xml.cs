@@ -41,7 +41,7 @@ namespace Normevia
                     // The source expression, and so the service call, runs right here. The where
                     // and group parts are deferred and run on each enumeration, re-reading
                     // cbSegments every time.
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString())
                                            group o by new
                                            {
@@ -66,7 +66,7 @@ namespace Normevia
                     var myChannelFactory = new ChannelFactory<INormeviaService>(myBinding, myEndpoint);
 
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString())
                                            group o by new
                                            {
@@ -92,7 +92,8 @@ namespace Normevia
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
                     // The filter is split from the grouping here, but the result is the same query
                     // shape as the other branches.
-                    var z = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    IEnumerable<AccessibleObject> z;
+                    using (DBController.Closing(myChannelFactory)) z = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                             where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString())
                             select o;
                     accessibleObjectList = from o in z
@@ -116,7 +117,7 @@ namespace Normevia
                     var myChannelFactory = new ChannelFactory<INormeviaService>(myBinding, myEndpoint);
 
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString())
                                            group o by new
                                            {
@@ -238,7 +239,7 @@ namespace Normevia
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
                     // The service is called once here. The filter on both dropdown selections is
                     // deferred to enumeration.
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString()) && o.SegmentMajorVersionId == Convert.ToInt32(cbMajorVersions.SelectedItem.Tag.ToString())
                                            group o by new
                                            {
@@ -261,7 +262,7 @@ namespace Normevia
                     var myChannelFactory = new ChannelFactory<INormeviaService>(myBinding, myEndpoint);
 
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString()) && o.SegmentMajorVersionId == Convert.ToInt32(cbMajorVersions.SelectedItem.Tag.ToString())
                                            group o by new
                                            {
@@ -284,7 +285,8 @@ namespace Normevia
                     myChannelFactory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
 
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
-                    var x = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    IEnumerable<AccessibleObject> x;
+                    using (DBController.Closing(myChannelFactory)) x = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                             where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString()) && o.SegmentMajorVersionId == Convert.ToInt32(cbMajorVersions.SelectedItem.Tag.ToString())
                             select o;
                     accessibleObjectList = from o in x
@@ -307,7 +309,7 @@ namespace Normevia
                     var myChannelFactory = new ChannelFactory<INormeviaService>(myBinding, myEndpoint);
 
                     var proxy = myChannelFactory.CreateChannel(myEndpoint);
-                    accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
+                    using (DBController.Closing(myChannelFactory)) accessibleObjectList = from o in proxy.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, useADlogin)
                                            where o.SegmentId == Convert.ToInt32(cbSegments.SelectedItem.Tag.ToString()) && o.SegmentMajorVersionId == Convert.ToInt32(cbMajorVersions.SelectedItem.Tag.ToString())
                                            group o by new
                                            {

@@ -29,14 +29,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -45,7 +45,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -53,7 +53,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetLatestTemplateVersion(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -74,7 +74,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
                         NormeviaRibbon.databaseConnection, NormeviaRibbon.databaseUser, NormeviaRibbon.databasePwd, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
@@ -82,7 +82,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
                         NormeviaRibbon.databaseConnection, NormeviaRibbon.databaseUser, NormeviaRibbon.databasePwd, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
@@ -92,7 +92,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        factory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
+                        using (Closing(factory)) factory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
                             NormeviaRibbon.databaseConnection, NormeviaRibbon.databaseUser, NormeviaRibbon.databasePwd, NormeviaRibbon.useADlogin);
                     }
                 }
@@ -101,7 +101,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().SetDatabaseConnectionString(NormeviaRibbon.databaseServer,
                         NormeviaRibbon.databaseConnection, NormeviaRibbon.databaseUser, NormeviaRibbon.databasePwd, NormeviaRibbon.useADlogin);
                 }
             }
@@ -129,14 +129,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -145,7 +145,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -153,7 +153,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().WorkbookWatermarkIsValid(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -178,14 +178,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -194,7 +194,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -202,7 +202,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().DoesUserExist(userName, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -229,14 +229,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
+                    using (Closing(channelFactory)) nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
+                    using (Closing(channelFactory)) nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -245,7 +245,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        nbrOfAccessibleObjects = factory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
+                        using (Closing(factory)) nbrOfAccessibleObjects = factory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
                     }
                 }
                 else
@@ -253,7 +253,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
+                    using (Closing(channelFactory)) nbrOfAccessibleObjects = channelFactory.CreateChannel().GetUserAccess(userName, wbWatermark, NormeviaRibbon.useADlogin).Count<AccessibleObject>();
                 }
             }
             else
@@ -282,14 +282,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -298,7 +298,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        factory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) factory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -306,7 +306,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().AddLoginHistoryRecord(userName, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -324,14 +324,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -340,7 +340,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -348,7 +348,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsModelProtected(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -364,14 +364,14 @@ namespace Normevia.DatabaseOperations
                 BasicHttpBinding binding = new BasicHttpBinding();
                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                 ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
+                using (Closing(channelFactory)) return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
             }
             else if (NormeviaRibbon.webserviceProtocol == "https://")
             {
                 BasicHttpsBinding binding = new BasicHttpsBinding();
                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                 ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
+                using (Closing(channelFactory)) return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
             }
             else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
             {
@@ -380,7 +380,7 @@ namespace Normevia.DatabaseOperations
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                     factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                    return factory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
+                    using (Closing(factory)) return factory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
                 }
             }
             else
@@ -388,7 +388,7 @@ namespace Normevia.DatabaseOperations
                 BasicHttpBinding binding = new BasicHttpBinding();
                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                 ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
+                using (Closing(channelFactory)) return channelFactory.CreateChannel().GetDataFromSelectStatement(sqlStatement, minorId, useAD);
             }
         }
 
@@ -401,14 +401,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -417,7 +417,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
+                        using (Closing(factory)) return factory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
                     }
                 }
                 else
@@ -425,7 +425,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().IsColumnCalculated(tableId, columnName, useAD);
                 }
             }
             else
@@ -443,14 +443,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -459,7 +459,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -467,7 +467,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsSubmitted(minorId, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -485,14 +485,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -501,7 +501,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().PasswordIsCorrect(userName, password);
+                        using (Closing(factory)) return factory.CreateChannel().PasswordIsCorrect(userName, password);
                     }
                 }
                 else
@@ -509,7 +509,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().PasswordIsCorrect(userName, password);
                 }
             }
             else
@@ -529,14 +529,14 @@ namespace Normevia.DatabaseOperations
                         BasicHttpBinding binding = new BasicHttpBinding();
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                        return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(channelFactory)) return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                     else if (NormeviaRibbon.webserviceProtocol == "https://")
                     {
                         BasicHttpsBinding binding = new BasicHttpsBinding();
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                        return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(channelFactory)) return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                     else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                     {
@@ -545,7 +545,7 @@ namespace Normevia.DatabaseOperations
                             EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                             ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                             factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                            return factory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                            using (Closing(factory)) return factory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                         }
                     }
                     else
@@ -553,7 +553,7 @@ namespace Normevia.DatabaseOperations
                         BasicHttpBinding binding = new BasicHttpBinding();
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                        return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
+                        using (Closing(channelFactory)) return channelFactory.CreateChannel().GetActiveModelDesc(ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -575,7 +575,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel();
+                    using (Closing(channelFactory)) channelFactory.CreateChannel();
                     return new List<string>();
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
@@ -583,7 +583,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel();
+                    using (Closing(channelFactory)) channelFactory.CreateChannel();
                     return new List<string>();
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
@@ -593,7 +593,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        factory.CreateChannel();
+                        using (Closing(factory)) factory.CreateChannel();
                         return new List<string>();
                     }
                 }
@@ -602,7 +602,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel();
+                    using (Closing(channelFactory)) channelFactory.CreateChannel();
                     return new List<string>();
                 }
             }
@@ -620,14 +620,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -636,7 +636,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -644,7 +644,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().MinorIsHigher(minorId, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -662,14 +662,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -678,7 +678,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        return factory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) return factory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -686,7 +686,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) return channelFactory.CreateChannel().GetNextAvailableMinorId(NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -704,14 +704,14 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "https://")
                 {
                     BasicHttpsBinding binding = new BasicHttpsBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
                 }
                 else if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
                 {
@@ -720,7 +720,7 @@ namespace Normevia.DatabaseOperations
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                         ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
                         factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        factory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
+                        using (Closing(factory)) factory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
                     }
                 }
                 else
@@ -728,7 +728,7 @@ namespace Normevia.DatabaseOperations
                     BasicHttpBinding binding = new BasicHttpBinding();
                     EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
                     ChannelFactory<INormeviaService> channelFactory = new ChannelFactory<INormeviaService>(binding, endpointAddress);
-                    channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
+                    using (Closing(channelFactory)) channelFactory.CreateChannel().InsertMinorVersion(modelId, majorId, publishedByUserName, segmentId, basedOnMinorId, comment, NormeviaRibbon.useADlogin);
                 }
             }
             else
@@ -741,7 +741,8 @@ namespace Normevia.DatabaseOperations
         {
             if (NormeviaRibbon.connectionType == "Webservice")
             {
-                return CreateServiceClient().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
+                ChannelFactory<INormeviaService> factory = CreateServiceFactory();
+                using (Closing(factory)) return factory.CreateChannel().GetLatestExcelTemplate(wbWatermark, NormeviaRibbon.useADlogin);
             }
             else
             {
@@ -762,7 +763,8 @@ namespace Normevia.DatabaseOperations
 
             if (NormeviaRibbon.connectionType == "Webservice")
             {
-                CreateServiceClient().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
+                ChannelFactory<INormeviaService> factory = CreateServiceFactory();
+                using (Closing(factory)) factory.CreateChannel().InsertEntireDataTableInSQL(insertCommand, minorId, schemaName, tableName, paramNames, dataTable, NormeviaRibbon.useADlogin);
             }
             else
             {
@@ -771,21 +773,53 @@ namespace Normevia.DatabaseOperations
         }
 
         /// <summary>
-        /// A channel to the service at the configured endpoint: https uses BasicHttpsBinding, net.tcp
-        /// NetTcpBinding with delegation, anything else BasicHttpBinding, as every call here does.
+        /// A channel factory for the service at the configured endpoint: https uses BasicHttpsBinding,
+        /// net.tcp NetTcpBinding with delegation, anything else BasicHttpBinding, as every call here does.
         /// </summary>
-        internal static INormeviaService CreateServiceClient()
+        internal static ChannelFactory<INormeviaService> CreateServiceFactory()
         {
             EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
             if (NormeviaRibbon.webserviceProtocol == "https://")
-                return new ChannelFactory<INormeviaService>(new BasicHttpsBinding(), endpointAddress).CreateChannel();
+                return new ChannelFactory<INormeviaService>(new BasicHttpsBinding(), endpointAddress);
             if (NormeviaRibbon.webserviceProtocol == "net.tcp://")
             {
                 ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(new NetTcpBinding(), endpointAddress);
                 factory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                return factory.CreateChannel();
+                return factory;
             }
-            return new ChannelFactory<INormeviaService>(new BasicHttpBinding(), endpointAddress).CreateChannel();
+            return new ChannelFactory<INormeviaService>(new BasicHttpBinding(), endpointAddress);
+        }
+
+        /// <summary>
+        /// Closes a channel factory, and with it the channels and connections it opened, when the
+        /// call made through it is done; one that cannot close, as after a failed call, is aborted,
+        /// so that the call's own error is the one that is seen.
+        /// </summary>
+        internal static IDisposable Closing(ICommunicationObject factory)
+        {
+            return new FactoryCloser(factory);
+        }
+
+        private sealed class FactoryCloser : IDisposable
+        {
+            private readonly ICommunicationObject factory;
+
+            public FactoryCloser(ICommunicationObject factory)
+            {
+                this.factory = factory;
+            }
+
+            public void Dispose()
+            {
+                try
+                {
+                    factory.Close();
+                }
+                catch
+                {
+                    factory.Abort();
+                }
+            }
         }
     }
 }

@@ -98,6 +98,10 @@ namespace Normevia.Tests
             Ribbon.btnGetData.PerformClick();
             Ribbon.btnGetData.PerformClick();
             Assert.Equal("Bikes", Cell("Sales", "A2"));
+            // Every call closed the net.tcp connection it opened.
+            Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp").Concat(File.ReadAllLines("/proc/net/tcp6")), line =>
+                line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2].EndsWith(":" + TcpPort.ToString("X4"))
+                && line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3] == "01");
         }
 
         [Fact]
@@ -171,6 +175,12 @@ namespace Normevia.Tests
             Assert.Null(Cell("Assumptions", "B4"));
             Assert.Equal(0.03, Cell("Assumptions", "C2"));
             Assert.False(Ribbon.btnSave.Enabled);
+
+            // A database error on the way: the progress form closes and Excel updates again.
+            Sql("DROP TABLE Assumptions;");
+            Assert.ThrowsAny<System.ServiceModel.FaultException>(() => Ribbon.btnGetData.PerformClick());
+            Assert.Empty(Application.OpenForms.OfType<Progress>());
+            Assert.True(Globals.ThisAddIn.Application.ScreenUpdating);
         }
 
         [Fact]
@@ -179,16 +189,17 @@ namespace Normevia.Tests
             Start();
             Login();
             Workbook.Worksheets["Sales"].Range["C2"].Value2 = 111;
-
-            Answering(() => Ribbon.btnSave.PerformClick(), form =>
+            Func<Form, bool> comment = form =>
             {
-                var comment = form.Controls.Find("tbComment", true).SingleOrDefault();
-                if (comment == null)
+                var box = form.Controls.Find("tbComment", true).SingleOrDefault();
+                if (box == null)
                     return false;
-                comment.Text = "More bikes";
+                box.Text = "More bikes";
                 form.AcceptButton.PerformClick();
                 return true;
-            });
+            };
+
+            Answering(() => Ribbon.btnSave.PerformClick(), comment);
 
             Assert.Equal("6", Sql("SELECT MinorId FROM VersionMinor WHERE Comment = 'More bikes' AND BasedOnMinorId = 3 AND MinorVersionNumber = 2 AND PublishedByUserId = 1;"));
             Assert.Equal("111.0", Sql("SELECT Quantity FROM Sales WHERE MinorId = 6;"));
@@ -197,6 +208,12 @@ namespace Normevia.Tests
             Assert.Equal(6, ThisAddIn.currentWorkbook.LastGotMinorId);
             Assert.Equal(111.0, Cell("Sales", "C2"));
             Assert.True(Ribbon.btnSave.Enabled);
+
+            // The version cannot be recorded: the progress form closes and Excel updates again.
+            Sql("CREATE TRIGGER Refuse BEFORE INSERT ON VersionMinor BEGIN SELECT RAISE(FAIL, 'refused'); END;");
+            Assert.ThrowsAny<System.ServiceModel.FaultException>(() => Answering(() => Ribbon.btnSave.PerformClick(), comment));
+            Assert.Empty(Application.OpenForms.OfType<Progress>());
+            Assert.True(Globals.ThisAddIn.Application.ScreenUpdating);
         }
 
         [Fact]
@@ -357,6 +374,12 @@ namespace Normevia.Tests
                 foreach (var button in new[] { Ribbon.btnGetData, Ribbon.btnSave, Ribbon.btnClearWb })
                     Answering(() => button.PerformClick(), MessageBox("Connection Lost"));
             }
+            // A stopped database server: its port refuses the connect.
+            var stopped = new TcpListener(IPAddress.Loopback, 0);
+            stopped.Start();
+            NormeviaRibbon.databaseServer = "127.0.0.1," + ((IPEndPoint)stopped.LocalEndpoint).Port;
+            stopped.Stop();
+            Answering(() => Ribbon.btnGetData.PerformClick(), MessageBox("Connection Lost"));
 
             Assert.Equal(rows, TableRows("Sales"));
             Assert.Equal(111.0, Cell("Sales", "C2"));
