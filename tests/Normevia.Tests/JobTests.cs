@@ -75,6 +75,12 @@ namespace Normevia.Tests
             Assert.False(Ribbon.btnConfig.Enabled);
             Assert.Equal("Bikes", Cell("Sales", "A2"));
             Assert.Equal("1", Sql("SELECT COUNT(*) FROM LoginHistory;"));
+
+            // The login routine fails on the database: the error is shown and Excel updates again.
+            Start();
+            Sql("DROP TABLE LoginHistory;");
+            Answering(() => Ribbon.btnLogin.PerformClick(), LoginWith("demo", "normevia"), MessageBox("User&Pass Login code error"));
+            Assert.True(Globals.ThisAddIn.Application.ScreenUpdating);
         }
 
         [Fact]
@@ -102,6 +108,12 @@ namespace Normevia.Tests
             Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp").Concat(File.ReadAllLines("/proc/net/tcp6")), line =>
                 line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2].EndsWith(":" + TcpPort.ToString("X4"))
                 && line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3] == "01");
+
+            // The login routine fails on the database: the error is shown and Excel updates again.
+            Start("ADTrustedDomain");
+            Sql(".parameter set @user '" + user + "'\nUPDATE Users SET UserADLogin = @user;\nDROP TABLE LoginHistory;");
+            Answering(() => Ribbon.btnLogin.PerformClick(), MessageBox("AD Login code error"));
+            Assert.True(Globals.ThisAddIn.Application.ScreenUpdating);
         }
 
         [Fact]
