@@ -59,7 +59,7 @@ namespace Normevia
                             {
                                 BasicHttpBinding basicHttpBinding = new BasicHttpBinding();
                                 EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
-                                // A new channel is created for each call and closed with its factory after it.
+                                // A new channel is created for each call and closed after it.
                                 ChannelFactory<INormeviaService> factory = new ChannelFactory<INormeviaService>(basicHttpBinding, endpointAddress);
                                 using (DBController.Closing(factory)) mstable = factory.CreateChannel().GetSheetsAndTables(ThisAddIn.currentWorkbook.WbWatermark, useADlogin);
                             }
