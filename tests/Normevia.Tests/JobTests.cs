@@ -105,9 +105,9 @@ namespace Normevia.Tests
             Ribbon.btnGetData.PerformClick();
             Assert.Equal("Bikes", Cell("Sales", "A2"));
             // Every call closed the net.tcp connection it opened.
-            Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp").Concat(File.ReadAllLines("/proc/net/tcp6")), line =>
-                line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[2].EndsWith(":" + TcpPort.ToString("X4"))
-                && line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3] == "01");
+            Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp").Concat(File.ReadAllLines("/proc/net/tcp6"))
+                .Select(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)),
+                fields => fields[2].EndsWith(":" + TcpPort.ToString("X4")) && fields[3] == "01");
 
             // The login routine fails on the database: the error is shown and Excel updates again.
             Start("ADTrustedDomain");
