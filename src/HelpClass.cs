@@ -191,23 +191,23 @@ namespace Normevia
         public static List<string> MiddleColumnNames(string insertCommand)
         {
 
-            string substringBetweenParantheses = insertCommand;
+            string substringBetweenParentheses = insertCommand;
 
             //Remove special cases first
-            if (substringBetweenParantheses.Contains("[") || substringBetweenParantheses.Contains("]"))
+            if (substringBetweenParentheses.Contains("[") || substringBetweenParentheses.Contains("]"))
             {
-                substringBetweenParantheses = substringBetweenParantheses.Replace("[", "").Replace("]", "");
+                substringBetweenParentheses = substringBetweenParentheses.Replace("[", "").Replace("]", "");
             }
 
             // Brackets are removed first so that only the first parenthesis pair, the column list,
             // is kept.
-            substringBetweenParantheses = substringBetweenParantheses.Substring(substringBetweenParantheses.IndexOf('(') + 1, substringBetweenParantheses.Length - substringBetweenParantheses.IndexOf('(') - 1);
-            substringBetweenParantheses = substringBetweenParantheses.Substring(0, substringBetweenParantheses.IndexOf(')'));
-            substringBetweenParantheses = Regex.Replace(substringBetweenParantheses, @"\s+", "");
+            substringBetweenParentheses = substringBetweenParentheses.Substring(substringBetweenParentheses.IndexOf('(') + 1, substringBetweenParentheses.Length - substringBetweenParentheses.IndexOf('(') - 1);
+            substringBetweenParentheses = substringBetweenParentheses.Substring(0, substringBetweenParentheses.IndexOf(')'));
+            substringBetweenParentheses = Regex.Replace(substringBetweenParentheses, @"\s+", "");
 
             //Remove last items from insert SQL-comman that exist, MinorId, MinorVersion, Major...
-            substringBetweenParantheses = substringBetweenParantheses.Substring(0, substringBetweenParantheses.IndexOf(",MinorId"));
-            IEnumerable<string> splits = substringBetweenParantheses.Split(',');
+            substringBetweenParentheses = substringBetweenParentheses.Substring(0, substringBetweenParentheses.IndexOf(",MinorId"));
+            IEnumerable<string> splits = substringBetweenParentheses.Split(',');
             return splits.ToList();
         }
 

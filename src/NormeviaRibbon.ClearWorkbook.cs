@@ -34,8 +34,8 @@ namespace Normevia
                     // tied to a user.
                     if(ThisAddIn.currentWorkbook.LoggedOnUsername != "")
                     {
-                        Excel.Application dummyApp = Globals.ThisAddIn.Application;
-                        Excel.Workbook workbook = dummyApp.ActiveWorkbook;
+                        Excel.Application app = Globals.ThisAddIn.Application;
+                        Excel.Workbook workbook = app.ActiveWorkbook;
 
                         // Workbook structure protection is lifted for the whole run and put back
                         // at the end only if the model is still reported as protected.
@@ -199,7 +199,7 @@ namespace Normevia
                                 {
                                     if (!suppressVBAMacros)
                                     {
-                                        try { dummyApp.Run(mTable.BeforeClear); }
+                                        try { app.Run(mTable.BeforeClear); }
                                         catch { }
                                     }
                                 }
@@ -275,7 +275,7 @@ namespace Normevia
                                 {
                                     if (!suppressVBAMacros)
                                     {
-                                        try { dummyApp.Run(mTable.AfterClear); }
+                                        try { app.Run(mTable.AfterClear); }
                                         catch { }
                                     }
                                 }

@@ -124,15 +124,15 @@ namespace Normevia
                                     Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
                                     if (sheetAndTable.IsProtected == 1)
                                         currentExcelSheet.Unprotect();
-                                    Microsoft.Office.Interop.Excel.Range excelSheet;
+                                    Microsoft.Office.Interop.Excel.Range excelRange;
                                     // For a table, the range is looked up by the sheet name on the
                                     // sheet itself. Otherwise it is a workbook-level defined name with
                                     // that same name. So the configured SheetName must also name the
                                     // table or range.
                                     if (sheetAndTable.IsTable == 1)
-                                        excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
+                                        excelRange = currentExcelSheet.Range[sheetAndTable.SheetName];
                                     else
-                                        excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
+                                        excelRange = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
 
                                     DataTable inputTable = new DataTable();
                                     // The key column is named after the SQL table name without its
@@ -148,11 +148,11 @@ namespace Normevia
                                     // are read. Every row in this sheet's bulk save carries it.
                                     int newMinorVersionId = DBController.GetNextAvailableMinorId();
 
-                                    for (int z = 1; z <= excelSheet.Rows.Count; z++)
+                                    for (int z = 1; z <= excelRange.Rows.Count; z++)
                                     {
                                         DataRow inputRow = inputTable.NewRow();
                                         int j = 0;
-                                        for (int k = 1; k <= excelSheet.Columns.Count; k++)
+                                        for (int k = 1; k <= excelRange.Columns.Count; k++)
                                         {
                                             // Cell k of the sheet range goes into DataTable column k,
                                             // because column 0 is the row-number key column. The range
@@ -160,7 +160,7 @@ namespace Normevia
                                             // MiddleColumnNames returned. One column more than that
                                             // would land on the MinorId column, and two more would be
                                             // out of range and throw.
-                                            inputRow[k] = excelSheet.Cells[z, k].Value2;
+                                            inputRow[k] = excelRange.Cells[z, k].Value2;
                                             // A cell counts as empty when it is DBNull, blank after
                                             // removing spaces, or the text "-1". A null Value2 is
                                             // stored as DBNull by the DataRow indexer, so it is
@@ -174,13 +174,13 @@ namespace Normevia
                                         // still advances. Saved rows therefore keep their original
                                         // sheet row number as the Id, and gaps appear where blank rows
                                         // were.
-                                        if (j < excelSheet.Columns.Count)
+                                        if (j < excelRange.Columns.Count)
                                         {
                                             inputRow[0] = z;
                                             // MinorId is the last column: the key column plus
                                             // Columns.Count middle columns. For example, with 5 sheet
                                             // columns it is at index 6.
-                                            inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
+                                            inputRow[excelRange.Columns.Count + 1] = newMinorVersionId;
                                             inputTable.Rows.Add(inputRow);
                                         }
                                     }
@@ -200,10 +200,10 @@ namespace Normevia
                                     // editable. This step is skipped if anything above threw; the
                                     // sheet is then protected again in the catch.
                                     currentExcelSheet.Cells.Locked = true;
-                                    excelSheet.Cells.Locked = false;
+                                    excelRange.Cells.Locked = false;
                                     if (sheetAndTable.IsProtected == 1)
                                         currentExcelSheet.Protect();
-                                    HelpClass.COMObjectCleanup(excelSheet);
+                                    HelpClass.COMObjectCleanup(excelRange);
                                 }
                                 catch (Exception ex)
                                 {
@@ -279,11 +279,11 @@ namespace Normevia
                                     Pf.ProgressText = usedLanguageTranslation.Saving + " " + sheetAndTable.SheetName;
                                     if (sheetAndTable.IsProtected == 1)
                                         currentExcelSheet.Unprotect();
-                                    Microsoft.Office.Interop.Excel.Range excelSheet;
+                                    Microsoft.Office.Interop.Excel.Range excelRange;
                                     if (sheetAndTable.IsTable == 1)
-                                        excelSheet = currentExcelSheet.Range[sheetAndTable.SheetName];
+                                        excelRange = currentExcelSheet.Range[sheetAndTable.SheetName];
                                     else
-                                        excelSheet = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
+                                        excelRange = activeWorkbook.Names.Item(sheetAndTable.SheetName).RefersToRange;
 
                                     DataTable inputTable = new DataTable();
                                     inputTable.Columns.Add(sheetAndTable.SQLtableName.Substring(sheetAndTable.SQLtableName.IndexOf(".") + 1, sheetAndTable.SQLtableName.Length - sheetAndTable.SQLtableName.IndexOf(".") - 1) + "Id", typeof(int));
@@ -293,21 +293,21 @@ namespace Normevia
                                     inputTable.Columns.Add("MinorId", typeof(int));
                                     int newMinorVersionId = DBController.GetNextAvailableMinorId();
  
-                                    for (int z = 1; z <= excelSheet.Rows.Count; z++)
+                                    for (int z = 1; z <= excelRange.Rows.Count; z++)
                                     {
                                         DataRow inputRow = inputTable.NewRow();
                                         int j = 0;
-                                        for (int k = 1; k <= excelSheet.Columns.Count; k++)
+                                        for (int k = 1; k <= excelRange.Columns.Count; k++)
                                         {
-                                            inputRow[k] = excelSheet.Cells[z, k].Value2;
+                                            inputRow[k] = excelRange.Cells[z, k].Value2;
                                             if (DBNull.Value.Equals(inputRow[k]) || inputRow[k].ToString().Replace(" ", "") == "" || inputRow[k].ToString() == "-1")
                                                 j += 1;
                                         }
 
-                                        if (j < excelSheet.Columns.Count)
+                                        if (j < excelRange.Columns.Count)
                                         {
                                             inputRow[0] = z;
-                                            inputRow[excelSheet.Columns.Count + 1] = newMinorVersionId;
+                                            inputRow[excelRange.Columns.Count + 1] = newMinorVersionId;
                                             inputTable.Rows.Add(inputRow);
                                         }
                                     }
@@ -326,10 +326,10 @@ namespace Normevia
                                     }
 
                                     currentExcelSheet.Cells.Locked = true;
-                                    excelSheet.Cells.Locked = false;
+                                    excelRange.Cells.Locked = false;
                                     if (sheetAndTable.IsProtected == 1)
                                         currentExcelSheet.Protect();
-                                    HelpClass.COMObjectCleanup(excelSheet);
+                                    HelpClass.COMObjectCleanup(excelRange);
                                 }
                                 catch (Exception ex)
                                 {
@@ -575,7 +575,7 @@ namespace Normevia
 
                 if (NormeviaRibbon.connectionType == "Webservice")
                 {
-                    NormeviaService.AccessibleObject something;
+                    NormeviaService.AccessibleObject accessibleObject;
                     if (NormeviaRibbon.webserviceProtocol == "http://")
                     {
                         var binding = new BasicHttpBinding();
@@ -586,7 +586,7 @@ namespace Normevia
                         // The access list is filtered to the one entry matching all three selected
                         // ids. SingleOrDefault throws if more than one matches. If none matches it
                         // returns null, and reading the fields below then throws.
-                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) accessibleObject = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     } 
@@ -597,7 +597,7 @@ namespace Normevia
                         var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         var client = factory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) accessibleObject = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     }
@@ -609,7 +609,7 @@ namespace Normevia
                         factory.Credentials.Windows.AllowedImpersonationLevel = TokenImpersonationLevel.Delegation;
                         var client = factory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) accessibleObject = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     } else
@@ -619,35 +619,35 @@ namespace Normevia
                         var factory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         var client = factory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(factory)) something = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                        using (DBController.Closing(factory)) accessibleObject = client.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                             .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                             .SingleOrDefault();
                     }
 
                     // The comment, saved-by and based-on values are converted with ToString, so a
                     // null value in any of them throws here.
-                    selectionProperties.Comments = something.SegmentMinorVersionComment.ToString();
-                    selectionProperties.SavedBy = something.SegmentMinorVersionSavedBy.ToString();
-                    selectionProperties.SavedOn = something.SegmentMinorVersionSavedAt;
-                    selectionProperties.BasedOn = something.SegmentMinorVersionBasedOnVersion.ToString();
-                    selectionProperties.MinorVersion = something.SegmentMinorVersionNr;
-                    selectionProperties.ModelName = something.ModelName;
-                    selectionProperties.ModelId = something.ModelId;
-                    selectionProperties.MajorVersion = something.SegmentMajorVersionNr;
+                    selectionProperties.Comments = accessibleObject.SegmentMinorVersionComment.ToString();
+                    selectionProperties.SavedBy = accessibleObject.SegmentMinorVersionSavedBy.ToString();
+                    selectionProperties.SavedOn = accessibleObject.SegmentMinorVersionSavedAt;
+                    selectionProperties.BasedOn = accessibleObject.SegmentMinorVersionBasedOnVersion.ToString();
+                    selectionProperties.MinorVersion = accessibleObject.SegmentMinorVersionNr;
+                    selectionProperties.ModelName = accessibleObject.ModelName;
+                    selectionProperties.ModelId = accessibleObject.ModelId;
+                    selectionProperties.MajorVersion = accessibleObject.SegmentMajorVersionNr;
                 } 
                 else
                 {
-                    DatabaseOperations.DataCollectionInterface.AccessibleObject something1 = DataCollection.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
+                    DatabaseOperations.DataCollectionInterface.AccessibleObject accessibleObject = DataCollection.GetUserAccess(ThisAddIn.currentWorkbook.LoggedOnUsername, ThisAddIn.currentWorkbook.WbWatermark, NormeviaRibbon.useADlogin)
                         .Where(o => o.SegmentId == this.selectionProperties.SegmentId && o.SegmentMajorVersionId == this.selectionProperties.MajorVersionId && o.SegmentMinorVersionId == this.selectionProperties.MinorVersionId)
                         .SingleOrDefault();
-                    selectionProperties.Comments = something1.SegmentMinorVersionComment.ToString();
-                    selectionProperties.SavedBy = something1.SegmentMinorVersionSavedBy.ToString();
-                    selectionProperties.SavedOn = something1.SegmentMinorVersionSavedAt;
-                    selectionProperties.BasedOn = something1.SegmentMinorVersionBasedOnVersion.ToString();
-                    selectionProperties.MinorVersion = something1.SegmentMinorVersionNr;
-                    selectionProperties.ModelName = something1.ModelName;
-                    selectionProperties.ModelId = something1.ModelId;
-                    selectionProperties.MajorVersion = something1.SegmentMajorVersionNr;
+                    selectionProperties.Comments = accessibleObject.SegmentMinorVersionComment.ToString();
+                    selectionProperties.SavedBy = accessibleObject.SegmentMinorVersionSavedBy.ToString();
+                    selectionProperties.SavedOn = accessibleObject.SegmentMinorVersionSavedAt;
+                    selectionProperties.BasedOn = accessibleObject.SegmentMinorVersionBasedOnVersion.ToString();
+                    selectionProperties.MinorVersion = accessibleObject.SegmentMinorVersionNr;
+                    selectionProperties.ModelName = accessibleObject.ModelName;
+                    selectionProperties.ModelId = accessibleObject.ModelId;
+                    selectionProperties.MajorVersion = accessibleObject.SegmentMajorVersionNr;
                 }
             }
 

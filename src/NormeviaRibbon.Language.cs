@@ -42,13 +42,13 @@ namespace Normevia
                         ChannelFactory<NormeviaService.INormeviaService> channelFactory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
                         // A new factory and channel are created on every language change. The
                         // channel is used for this single call.
-                        NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
+                        NormeviaService.INormeviaService normeviaService = channelFactory.CreateChannel(endpointAddress);
 
                         // The visible label of the selected language item is sent as the language
                         // key. Relabeling the language entries would therefore change what the
                         // service is asked for. If no language is selected, SelectedItem is null
                         // and the method ends in the catch.
-                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = normeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
 
                     }
                     else if (webserviceProtocol == "https://")
@@ -59,9 +59,9 @@ namespace Normevia
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
 
                         ChannelFactory<NormeviaService.INormeviaService> channelFactory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
+                        NormeviaService.INormeviaService normeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = normeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
                     }
                     else if (webserviceProtocol == "net.tcp://")
                     {
@@ -75,9 +75,9 @@ namespace Normevia
                         // further resources. This is set only for net.tcp; the HTTP bindings here
                         // leave credentials at their defaults.
                         channelFactory.Credentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Delegation;
-                        NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
+                        NormeviaService.INormeviaService normeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = normeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
                     }
                     else
                     {
@@ -85,9 +85,9 @@ namespace Normevia
                         EndpointAddress endpointAddress = new EndpointAddress(new Uri(HelpClass.GetEndpointAddress()));
 
                         ChannelFactory<NormeviaService.INormeviaService> channelFactory = new ChannelFactory<NormeviaService.INormeviaService>(binding, endpointAddress);
-                        NormeviaService.INormeviaService INormeviaService = channelFactory.CreateChannel(endpointAddress);
+                        NormeviaService.INormeviaService normeviaService = channelFactory.CreateChannel(endpointAddress);
 
-                        using (DBController.Closing(channelFactory)) translationData = INormeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
+                        using (DBController.Closing(channelFactory)) translationData = normeviaService.GetTranslationData(cbLanguage.SelectedItem.Label.ToString(), useADlogin);
 
                     }
 

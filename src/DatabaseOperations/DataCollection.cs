@@ -256,7 +256,7 @@ namespace Normevia.DatabaseOperations
 
         public static List<DataCollectionInterface.TranslationData> GetTranslationData(string Language)
         {
-            List<DataCollectionInterface.TranslationData> TranslationData = new List<DataCollectionInterface.TranslationData>();
+            List<DataCollectionInterface.TranslationData> translationData = new List<DataCollectionInterface.TranslationData>();
 
 
             // The WHERE on l.[Language] turns the left join into an inner join, so only
@@ -285,7 +285,7 @@ where l.[Language] = @Language";
                         {
                             while (reader.Read())
                             {
-                                TranslationData.Add(new DataCollectionInterface.TranslationData()
+                                translationData.Add(new DataCollectionInterface.TranslationData()
                                 {
                                     TranslationId = reader.GetInt32(0),
                                     Translation = reader.GetString(1)
@@ -300,7 +300,7 @@ where l.[Language] = @Language";
                 EventLogs.WriteEvent("Could not get Translation Data : " + e.Message, "Error");
             }
 
-            return TranslationData;
+            return translationData;
         }
 
         public static bool WorkbookWatermarkIsValid(string strWatermark)
@@ -386,7 +386,7 @@ where l.[Language] = @Language";
         /// </summary>
         public static List<DataCollectionInterface.AccessibleObject> GetUserAccess(string userName, string wbWatermark, bool useAD)
         {
-            List<DataCollectionInterface.AccessibleObject> AccessibleObject = new List<DataCollectionInterface.AccessibleObject>();
+            List<DataCollectionInterface.AccessibleObject> accessibleObjects = new List<DataCollectionInterface.AccessibleObject>();
 			
 			// Rows are only returned when the segment grants the user access, because the WHERE
 			// clause on u turns the left joins into inner joins. BasedOnVersion is NULL when the
@@ -457,18 +457,18 @@ where l.[Language] = @Language";
                                 // another one, and GetString throws on NULL. The catch turns that
                                 // into an empty string. The other columns get no such handling, so
                                 // a NULL in any of them throws and ends the whole read.
-                                string cb = "";
+                                string basedOnVersion = "";
                                 try
                                 {
-                                    cb = reader.GetString(13);
+                                    basedOnVersion = reader.GetString(13);
 
                                 }
                                 catch
                                 {
-                                    cb = "";
+                                    basedOnVersion = "";
                                 }
 
-                                AccessibleObject.Add(new DataCollectionInterface.AccessibleObject()
+                                accessibleObjects.Add(new DataCollectionInterface.AccessibleObject()
                                 {
                                     ModelId = reader.GetInt32(0),
                                     ModelName = reader.GetString(1),
@@ -483,7 +483,7 @@ where l.[Language] = @Language";
                                     SegmentMinorVersionSavedBy = reader.GetString(10),
                                     SegmentMinorVersionSavedAt = reader.GetDateTime(11),
                                     SegmentMinorVersionSummary = reader.GetString(12),
-                                    SegmentMinorVersionBasedOnVersion = cb
+                                    SegmentMinorVersionBasedOnVersion = basedOnVersion
                                 });
                             }
                         }
@@ -496,7 +496,7 @@ where l.[Language] = @Language";
                 EventLogs.WriteEvent("Could not retrieve Accessible Objects by User : " + e.Message, "Error");
             }
 
-            return AccessibleObject;
+            return accessibleObjects;
         }
 
         public static void AddLoginHistoryRecord(string userName, bool useAD)
@@ -529,7 +529,7 @@ where l.[Language] = @Language";
 
         public static List<DataCollectionInterface.ModelTableAndSheetInfo> GetSheetsAndTables(string wbWatermark)
         {
-            List<DataCollectionInterface.ModelTableAndSheetInfo> ModelTableAndSheetInfo = new List<DataCollectionInterface.ModelTableAndSheetInfo>();
+            List<DataCollectionInterface.ModelTableAndSheetInfo> modelTableAndSheets = new List<DataCollectionInterface.ModelTableAndSheetInfo>();
 
             // Because of the left joins, a model without tables yields one row of NULL table
             // columns. GetString on that row throws, and the list ends up empty.
@@ -572,7 +572,7 @@ order by dt.[SheetName] asc;";
                         {
                             while (reader.Read())
                             {
-                                ModelTableAndSheetInfo.Add(new DataCollectionInterface.ModelTableAndSheetInfo()
+                                modelTableAndSheets.Add(new DataCollectionInterface.ModelTableAndSheetInfo()
                                 {
                                     SheetName = reader.GetString(0),
                                     SelectCommand = reader.GetString(1),
@@ -601,7 +601,7 @@ order by dt.[SheetName] asc;";
                 EventLogs.WriteEvent("Could not retrieve Excel template's Sheets and Tables : " + e.Message, "Error");
             }
 
-            return ModelTableAndSheetInfo;
+            return modelTableAndSheets;
         }
 
         public static bool IsModelProtected(string strWatermark)
