@@ -464,7 +464,7 @@ namespace Normevia
             // message and nothing changes.
             if (TestForInternetAndSQLserver(GetServer(databaseServer), GetPort(databaseServer)))
             {
-                if (ThisAddIn.currentWorkbook.IsLoggedOn && ThisAddIn.currentWorkbook.IsLoggedOn)
+                if (ThisAddIn.currentWorkbook.IsLoggedOn)
                 {
                     try
                     {

@@ -203,7 +203,7 @@ namespace Normevia
         {
             if (serverAndPort.IndexOf(",") == -1)
             {
-                return serverAndPort.ToString();
+                return serverAndPort;
             }
             else
             {

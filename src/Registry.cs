@@ -35,7 +35,7 @@ namespace Normevia
             try
             {
                 using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia"))
-                    return PasswordHash.Decrypt((string)rk.GetValue(KeyName).ToString(), "<ENCRYPTION_PASSPHRASE>");
+                    return PasswordHash.Decrypt(rk.GetValue(KeyName).ToString(), "<ENCRYPTION_PASSPHRASE>");
 
 
             }
@@ -51,7 +51,7 @@ namespace Normevia
             try
             {
                 using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Normevia"))
-                    return (string)rk.GetValue(KeyName).ToString();
+                    return rk.GetValue(KeyName).ToString();
             }
             catch
             {
@@ -70,7 +70,7 @@ namespace Normevia
             try
             {
                 using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Normevia"))
-                    key = (string)rk.GetValue(KeyName).ToString();
+                    key = rk.GetValue(KeyName).ToString();
             }
             catch
             {
@@ -82,7 +82,7 @@ namespace Normevia
                 try
                 {
                     using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Normevia"))
-                        key = (string)rk.GetValue(KeyName).ToString();
+                        key = rk.GetValue(KeyName).ToString();
                 }
                 catch
                 {
